@@ -1,0 +1,75 @@
+using System.Drawing;
+using MapGIS.PluginEngine;
+using Lnd.AboutSecond;
+
+namespace DC.AboutSecond
+{
+    /// <summary>
+    /// Command that opens the summary-table import dialog. It is always enabled and takes nothing
+    /// from the host.
+    /// </summary>
+    public class CmdTstIptTbls : ICommand
+    {
+        #region ICommand 成员
+
+        public Bitmap Bitmap
+        {
+            get { return null; }
+        }
+
+        public string Caption
+        {
+            get { return "导入表格"; }
+        }
+
+        public string Category
+        {
+            get { return ("DC.AboutSecond"); }
+        }
+
+        public bool Checked
+        {
+            get { return false; }
+        }
+
+        public bool Enabled
+        {
+            get { return true; }
+        }
+
+        public string Message
+        {
+            get { return ""; }
+        }
+
+        public string Name
+        {
+            // This returns the same string as CmdImportTbls and CmdTstManageTbl.
+            get { return "CmdImportTbls"; }
+        }
+
+        public string Tooltip
+        {
+            get { return ""; }
+        }
+        /// <summary>
+        /// 执行命令
+        /// </summary>
+        public void OnClick()
+        {
+            FrmTstIptTbls dlg = new FrmTstIptTbls();
+            dlg.ShowDialog();
+        }
+        #endregion
+
+        #region IPlugin 成员
+        /// <summary>
+        /// 创建
+        /// </summary>
+        public void OnCreate(IApplication hook)
+        {
+        }
+
+        #endregion
+    }
+}

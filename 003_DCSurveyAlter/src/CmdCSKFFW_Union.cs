@@ -1,0 +1,64 @@
+using Lnd.BaseAlter;
+using Lnd.SurveyAlter;
+using MapGIS.PluginEngine;
+
+namespace DC.SurveyAlter
+{
+    /// <summary>
+    /// 土地储备-合并城市开发范围命令类
+    /// </summary>
+    public class CmdCSKFFW_Union : ICommand
+    {
+        public System.Drawing.Bitmap Bitmap
+        {
+            get { return null; } 
+        }
+
+        public string Caption
+        {
+            get { return "合并城市开发范围"; }
+        }
+
+        public string Category
+        {
+            get { return "DC.SurveyAlter"; }
+        }
+
+        public bool Checked
+        {
+            get { return false; }
+        }
+
+        public bool Enabled
+        {
+            get { return true; }
+        }
+
+        public string Message
+        {
+            get { return ""; }
+        }
+
+        public string Name
+        {
+            get { return "CmdCSKFFW_Union"; }
+        }
+
+        public string Tooltip
+        {
+            get { return ""; }
+        }
+
+        public void OnClick()
+        {
+            if (GApp.g_driverobj == null) return;
+
+            ((AO_Driver)GApp.g_driverobj).go("", true);
+        }
+
+        public void OnCreate(IApplication hook)
+        {
+
+        }
+    }
+}

@@ -1,0 +1,83 @@
+using Lnd.SurveyAlter;
+using MapGIS.PluginEngine;
+using System.Drawing;
+namespace DC.SurveyAlter
+{
+	public class CmdGFBQCheck : AlterCheckCmd, ICommand, IPlugin
+	{
+		public Bitmap Bitmap
+		{
+			get
+			{
+				return null;
+			}
+		}
+
+		public string Caption
+		{
+			get
+			{
+				return "光伏板区变更检查";
+			}
+		}
+
+		public string Category
+		{
+			get
+			{
+				return "DC.SurveyAlter";
+			}
+		}
+
+		public bool Checked
+		{
+			get
+			{
+				return false;
+			}
+		}
+
+		public bool Enabled
+		{
+			get
+			{
+				return true;
+			}
+		}
+
+		public string Message
+		{
+			get
+			{
+				return "";
+			}
+		}
+
+		public string Name
+		{
+			get
+			{
+				return "CmdGFBQCheck";
+			}
+		}
+
+		public string Tooltip
+		{
+			get
+			{
+				return "";
+			}
+		}
+
+		public void OnClick()
+		{
+			this.strLyrName = "光伏板区";
+			this.Check();
+		}
+
+		public void OnCreate(IApplication hook)
+		{
+			AlterCommonOper.LndSurveyAlterSysIsLicense();
+		}
+	}
+}

@@ -1,0 +1,76 @@
+using System;
+using plug = MapGIS.PluginEngine;
+using MapGIS.PluginEngine;
+using System.Windows.Forms;
+using MapGIS.Controls;
+using alter = Lnd.BaseAlter;
+using MapGIS.WorkSpace.Plugin;
+
+namespace DC.SurveyAlter
+{
+    /// <summary>
+    /// 修改界址线属性
+    /// </summary>
+    public class CmdJZX_Mod : plug.ICommand, plug.IPlugin
+    {
+
+        #region IPlugin 成员
+
+        public System.Drawing.Bitmap Bitmap
+        {
+            get { return null; }
+        }
+
+        public string Caption
+        {
+            get { return "修改界址线属性"; }
+        }
+
+        public string Category
+        {
+            get { return "DC.SurveyAlter"; }
+        }
+
+        public bool Checked
+        {
+            get { return false; }
+        }
+
+        public bool Enabled
+        {
+            get { return true; }
+        }
+
+        public string Message
+        {
+            get { return ""; }
+        }
+
+        public string Name
+        {
+            get { return "CmdJZX_Mod"; }
+        }
+
+        public string Tooltip
+        {
+            get { return ""; }
+        }
+
+        public void OnClick()
+        {
+            if (Lnd.SurveyAlter.GApp.g_driverobj == null)
+            {
+                return;
+            }
+
+            System.Int32 m_intVersion =  (Lnd.SurveyAlter.GApp.g_driverobj as alter.AO_Driver).go("", true);
+        }
+        public void OnCreate(IApplication hook)
+        {
+            //加载授权检测文件Lnd.BaseSurvey
+            Lnd.SurveyAlter.AlterCommonOper.LndSurveyAlterSysIsLicense();
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,65 @@
+using System.Windows.Forms;
+using Lnd.BaseAlter;
+using Lnd.SurveyAlter;
+using MapGIS.PluginEngine;
+
+namespace DC.SurveyAlter
+{
+    /// <summary>
+    /// 分割宗地命令类
+    /// </summary>
+    public class CmdZD_Spl : ICommand
+    {
+        public System.Drawing.Bitmap Bitmap
+        {
+            get { return null; }
+        }
+
+        public string Caption
+        {
+            get { return "分割宗地"; }
+        }
+
+        public string Category
+        {
+            get { return "DC.SurveyAlter"; }
+        }
+
+        public bool Checked
+        {
+            get { return false; }
+        }
+
+        public bool Enabled
+        {
+            get { return true; }
+        }
+
+        public string Message
+        {
+            get { return ""; }
+        }
+
+        public string Name
+        {
+            get { return "CmdZD_Spl"; }
+        }
+
+        public string Tooltip
+        {
+            get { return ""; }
+        }
+
+        public void OnClick()
+        {
+            if (GApp.g_driverobj == null) return;
+
+            int rev = ((AO_Driver)GApp.g_driverobj).go("", true);
+        }
+
+        public void OnCreate(IApplication hook)
+        {
+            AlterCommonOper.LndSurveyAlterSysIsLicense();
+        }
+    }
+}

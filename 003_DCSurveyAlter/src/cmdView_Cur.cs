@@ -1,0 +1,89 @@
+using Lnd.BaseAlter;
+using Lnd.SurveyAlter;
+using MapGIS.PluginEngine;
+using System.Drawing;
+namespace DC.SurveyAlter
+{
+	public class cmdView_Cur : ICommand, IPlugin
+	{
+		public IApplication testapp = null;
+
+		public Bitmap Bitmap
+		{
+			get
+			{
+				return null;
+			}
+		}
+
+		public string Caption
+		{
+			get
+			{
+				return "当前状态";
+			}
+		}
+
+		public string Category
+		{
+			get
+			{
+				return "DC.SurveyAlter";
+			}
+		}
+
+		public bool Checked
+		{
+			get
+			{
+				return false;
+			}
+		}
+
+		public bool Enabled
+		{
+			get
+			{
+				return true;
+			}
+		}
+
+		public string Message
+		{
+			get
+			{
+				return "";
+			}
+		}
+
+		public string Name
+		{
+			get
+			{
+				return "cmdCurView";
+			}
+		}
+
+		public string Tooltip
+		{
+			get
+			{
+				return "";
+			}
+		}
+
+		public void OnClick()
+		{
+			if (GApp.g_ctrlAlter == null || GApp.g_alterManageObj == null)
+			{
+				return;
+			}
+			GApp.g_alterManageObj.GoCur();
+		}
+
+		public void OnCreate(IApplication hook)
+		{
+			this.testapp = hook;
+		}
+	}
+}
