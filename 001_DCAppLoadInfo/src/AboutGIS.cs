@@ -13,7 +13,7 @@ using Microsoft.Win32;
 using System.Runtime.InteropServices;
 using DevExpress.XtraEditors;
 using MapGIS.Controls;
-using Bridador.BaseOper;
+using Lnd.BaseOper;
 
 
 namespace DC.AppLoadInfo

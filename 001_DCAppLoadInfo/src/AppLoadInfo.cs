@@ -206,7 +206,7 @@ namespace DC.AppLoadInfo
                 // The connection string is set to the project folder before RegionTool is created
                 // and before the trees are refreshed, so they read from the new project.
                 ThisOper.lndSetCurConnectionStr(path);
-                LndFrame.RegionTool = new RegionTool();
+                LndFrame.LndRegionTool = new RegionTool();
                 // The region and map-sheet trees are refreshed only when the history tree exists.
                 if (LndFrame.HistoryTree != null)
                 {
