@@ -49,6 +49,7 @@ namespace DcDesktop
             Controls.Add(app.MapView.MapControl);
             Controls.AddRange(docks.Values.ToArray());
             foreach (var d in app.DockWindows) AddDock(d.Key, d.Value);
+            foreach (var tabs in docks.Values) tabs.Visible = tabs.TabCount > 0;
             foreach (var group in app.Commands.GroupBy(c => c.Value.Category ?? ""))
             {
                 var top = new ToolStripMenuItem(group.Key);

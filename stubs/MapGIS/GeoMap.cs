@@ -153,7 +153,8 @@ namespace MapGIS.GeoMap
         {
             Close();
             if (!File.Exists(path)) return false;
-            XElement root = XElement.Load(path);
+            XElement root;
+            using (var stream = File.OpenRead(path)) root = XElement.Load(stream);
             FilePath = path;
             Name = Path.GetFileNameWithoutExtension(path);
             DataBase = DataBase.Get(Name);

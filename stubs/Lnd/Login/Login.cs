@@ -8,12 +8,11 @@ using Lnd.BaseRightManage;
 
 namespace Lnd.Login
 {
-    /// <summary>The login dialog: OK closes it only for a known user with the right password.</summary>
+    /// <summary>The login dialog: it answers OK only for a known user with the right password, No for a wrong one.</summary>
     public class FormDcLogin : Form
     {
         public TextBox TextUser = new TextBox { Name = "TextUser", Location = new Point(90, 20), Width = 160 };
         public TextBox TextPassword = new TextBox { Name = "TextPassword", Location = new Point(90, 55), Width = 160, UseSystemPasswordChar = true };
-        public Label LabelMessage = new Label { Location = new Point(20, 88), AutoSize = true, ForeColor = Color.Red };
 
         public FormDcLogin()
         {
@@ -25,22 +24,15 @@ namespace Lnd.Login
             var cancel = new Button { Name = "ButtonCancel", Text = "取消", Location = new Point(175, 112), DialogResult = DialogResult.Cancel };
             ok.Click += (s, e) => Confirm();
             Controls.AddRange(new Control[] { new Label { Text = "用户名", Location = new Point(20, 23), AutoSize = true }, TextUser,
-                new Label { Text = "密码", Location = new Point(20, 58), AutoSize = true }, TextPassword, LabelMessage, ok, cancel });
+                new Label { Text = "密码", Location = new Point(20, 58), AutoSize = true }, TextPassword, ok, cancel });
             AcceptButton = ok;
             CancelButton = cancel;
         }
 
         public void Confirm()
         {
-            if (User.Login(TextUser.Text, TextPassword.Text))
-            {
-                DialogResult = DialogResult.OK;
-                Close();
-            }
-            else
-            {
-                LabelMessage.Text = "用户名或密码错误";
-            }
+            DialogResult = User.Login(TextUser.Text, TextPassword.Text) ? DialogResult.OK : DialogResult.No;
+            Close();
         }
     }
 
