@@ -19,16 +19,16 @@ using System.IO;
 using MapGIS.Analysis.SpatialAnalysis;
 
 
-using Bridador.BaseOper;
-using Bridador.BaseOper.SpaceEngine;
-using Bridador.BaseGisOper;
+using Lnd.BaseOper;
+using Lnd.BaseOper.SpaceEngine;
+using Lnd.BaseGisOper;
 using DevExpress.XtraEditors;
-using Bridador.Analysis;
-using Bridador.ServerDebugOper;
-using Bridador.StatEngine;
-using Bridador.BaseDC;
-using Bridador.JxEdit;
-using Bridador.AboutSecond;
+using Lnd.Analysis;
+using Lnd.ServerDebugOper;
+using Lnd.StatEngine;
+using Lnd.BaseDC;
+using Lnd.JxEdit;
+using Lnd.AboutSecond;
 
 namespace DC.AboutSecond
 {
@@ -196,7 +196,7 @@ namespace DC.AboutSecond
             SFeatureCls sfclsResult = null;
             try
             {
-                MapControl mapCtrl = BaseGlobalOper.bridadorGetCurMapCtrl(this.m_app);
+                MapControl mapCtrl = BaseGlobalOper.lndGetCurMapCtrl(this.m_app);
 
                 SFeatureCls sfclsTemp = null;
                 if (m_mode == JxEditMode.绘制线)
@@ -212,7 +212,7 @@ namespace DC.AboutSecond
                     }
                     sfclsTemp = new SFeatureCls(sfclsLin.GDataBase);
                     sfclsTemp.Create(Guid.NewGuid().ToString(), GeomType.eGT_Polygon, sfclsLin.DsID, sfclsLin.SrID);
-                    BaseGeometryOper.bridadorLinTopo2RegCls(sfclsLin, sfclsTemp);
+                    BaseGeometryOper.lndLinTopo2RegCls(sfclsLin, sfclsTemp);
 
 
                 }
@@ -251,7 +251,7 @@ namespace DC.AboutSecond
 
                 //生成文件夹
                 this.m_strSubPath = BaseAnalysis.GetTimeString();
-                string strMainPath = BaseGlobalOper.bridadorGetCurDocumetFilePath(null);
+                string strMainPath = BaseGlobalOper.lndGetCurDocumetFilePath(null);
                 // The history folder sits beside the current document: for a document at
                 // D:\proj\a.mapx and a time string T it is D:\proj\History\裁剪分析\裁剪分析T. The path
                 // must contain a backslash, otherwise LastIndexOf returns -1 and Substring throws.
@@ -610,7 +610,7 @@ namespace DC.AboutSecond
 
             try
             {
-                MapControl mapCtrl = BaseGlobalOper.bridadorGetCurMapCtrl(this.m_app);
+                MapControl mapCtrl = BaseGlobalOper.lndGetCurMapCtrl(this.m_app);
 
                 SFeatureCls sfclsTemp = null;
                 if (m_mode == JxEditMode.绘制线)
@@ -625,7 +625,7 @@ namespace DC.AboutSecond
                     // belongs to the toolbar and is left open.
                     sfcls = new SFeatureCls(sfclsLin.GDataBase);
                     sfcls.Create(Guid.NewGuid().ToString(), GeomType.eGT_Polygon, sfclsLin.DsID, sfclsLin.SrID);
-                    BaseGeometryOper.bridadorLinTopo2RegCls(sfclsLin, sfcls);
+                    BaseGeometryOper.lndLinTopo2RegCls(sfclsLin, sfcls);
 
 
                 }
@@ -662,7 +662,7 @@ namespace DC.AboutSecond
 
                 //生成文件夹
                 this.m_strSubPath = BaseAnalysis.GetTimeString();
-                string strMainPath = BaseGlobalOper.bridadorGetCurDocumetFilePath(null);
+                string strMainPath = BaseGlobalOper.lndGetCurDocumetFilePath(null);
                 this.m_strMainSavePath = strMainPath.Substring(0, strMainPath.LastIndexOf("\\")) + @"\History\裁剪分析\裁剪分析" + this.m_strSubPath;
                 if (!System.IO.Directory.Exists(this.m_strMainSavePath))
                 {
@@ -812,7 +812,7 @@ namespace DC.AboutSecond
 
                 // The copy must come after Create and before the naming pass, which updates rows
                 // in the result class. An empty copy ends the run without statistics.
-                BaseClsOper.bridadorClsCopy(sfclsResult, sfcls, null);
+                BaseClsOper.lndClsCopy(sfclsResult, sfcls, null);
                 if (sfclsResult.Count <= 0)
                 {
                     goto L;
@@ -936,9 +936,9 @@ namespace DC.AboutSecond
 
         private void hook_ApplicationLoadedEvent()
         {
-            BridadorHistoryTree historyTreeCtrl = BridadorFrame.HistoryTree;
+            LndHistoryTree historyTreeCtrl = LndFrame.HistoryTree;
             if (historyTreeCtrl == null) return;
-            IBridadorMenuExtander menuExtendAnalysis = historyTreeCtrl.GetMenuExtand("popupMenuAnalysis");
+            ILndMenuExtander menuExtendAnalysis = historyTreeCtrl.GetMenuExtand("popupMenuAnalysis");
 
             if (menuExtendAnalysis != null)
             {
@@ -957,9 +957,9 @@ namespace DC.AboutSecond
     /// <summary>
     /// 历史记录中查看评估结果
     /// </summary>
-    public class ViewAnalysiResult : IBridadorSingleMenuItem
+    public class ViewAnalysiResult : ILndSingleMenuItem
     {
-        public void OnClick(IBridadorSpace item)
+        public void OnClick(ILndSpace item)
         {
             // Nodes whose info is not a historyObject are ignored silently.
             historyObject history = item.SelectNodeInfo as historyObject;
@@ -997,7 +997,7 @@ namespace DC.AboutSecond
         {
             get { return true; }
         }
-        public void OnCreate(IBridadorSpace ws)
+        public void OnCreate(ILndSpace ws)
         {
         }
         public bool Visible

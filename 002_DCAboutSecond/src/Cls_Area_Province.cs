@@ -1,7 +1,7 @@
 using System;
 using MapGIS.PluginEngine;
-using Bridador.BaseGisOper;
-using Bridador.JxEdit;
+using Lnd.BaseGisOper;
+using Lnd.JxEdit;
 using MapGIS.GeoDataBase;
 using System.Windows.Forms;
 using MapGIS.GISControl;
@@ -10,9 +10,9 @@ using MapGIS.GeoObjects.Att;
 using MapGIS.GeoObjects.Geometry;
 using MapGIS.GeoObjects.RegionFill;
 using MapGIS.GeoObjects.Symbol;
-using Bridador.BaseDC;
+using Lnd.BaseDC;
 using MapGIS.GeoObjects.Info;
-using Bridador.AboutSecond;
+using Lnd.AboutSecond;
 
 namespace DC.AboutSecond
 {
@@ -137,7 +137,7 @@ namespace DC.AboutSecond
                 {
                     sfclsTemp = new SFeatureCls(sfclsLin.GDataBase);
                     sfclsTemp.Create(Guid.NewGuid().ToString(), GeomType.eGT_Polygon, sfclsLin.DsID, sfclsLin.SrID);
-                    BaseGeometryOper.bridadorLinTopo2RegCls(sfclsLin, sfclsTemp);
+                    BaseGeometryOper.lndLinTopo2RegCls(sfclsLin, sfclsTemp);
 
                 }
 

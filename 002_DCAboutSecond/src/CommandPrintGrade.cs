@@ -1,9 +1,9 @@
 using MapGIS.PluginEngine;
 using MapGIS.GeoObjects;
-using Bridador.BaseGisOper;
-using Bridador.ServerDebugOper;
+using Lnd.BaseGisOper;
+using Lnd.ServerDebugOper;
 using MapGIS.GeoDataBase;
-using Bridador.AboutSecond;
+using Lnd.AboutSecond;
 
 namespace DC.AboutSecond
 {
@@ -50,7 +50,7 @@ namespace DC.AboutSecond
         {
             // The report form is opened on the current document path and an empty second argument;
             // the path is logged first so a wrong location can be traced.
-            string strMainPath = BaseGlobalOper.bridadorGetCurDocumetPath(null);
+            string strMainPath = BaseGlobalOper.lndGetCurDocumetPath(null);
             BaseServerDebug.yDebugStrTime(strMainPath);
             
             FormPrintGrade dlg = new FormPrintGrade(strMainPath, "");

@@ -23,7 +23,7 @@ namespace Lnd.BaseDC
     }
 
     /// <summary>Tells the plug-ins that view data came or was cleared.</summary>
-    public class LndDocOperator
+    public partial class LndDocOperator
     {
         public delegate void AfterViewDataHander(ViewDataInfo viewDataInfo);
         public delegate void ClearViewDataHander();
@@ -43,7 +43,7 @@ namespace Lnd.BaseDC
     }
 
     /// <summary>The history tree: the folders under the project's History folder.</summary>
-    public class LndHistoryTree : TreeView
+    public partial class LndHistoryTree : TreeView
     {
         public string UserDir { get; private set; }
 
@@ -69,15 +69,15 @@ namespace Lnd.BaseDC
     }
 
     /// <summary>The map-sheet tree of the current project.</summary>
-    public class MapSheetTool
+    public partial class MapSheetTool
     {
         public int RefreshCount { get; private set; }
         public void RefreshMapSheeTree() { RefreshCount++; }
     }
 
-    public static class LndFrame
+    public static partial class LndFrame
     {
-        private static readonly LndHistoryTree historyTree = new LndHistoryTree();
+        private static LndHistoryTree historyTree = new LndHistoryTree();
         private static readonly MapSheetTool mapSheetTool = new MapSheetTool();
 
         public static LndHistoryTree HistoryTree { get { return historyTree; } }
