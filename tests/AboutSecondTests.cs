@@ -8,6 +8,7 @@ using DcDesktop;
 using Lnd.AboutSecond;
 using Lnd.BaseDC;
 using Lnd.BaseOper;
+using Lnd.BaseStat;
 using Lnd.JxEdit;
 using MapGIS.GeoDataBase;
 using MapGIS.GeoMap;
@@ -254,6 +255,118 @@ namespace DC.Tests
                 }, () => tree.PopupMenu.Items.Cast<ToolStripItem>().Single(i => i.Text == "查看分析结果").PerformClick());
             }
             Assert.Equal(new[] { "r.mapx", "该路径下没有分析结果" }, seen);
+        }
+
+        /// <summary>Rows of a query on the SQLite database, each as "a|b|c".</summary>
+        private static List<string> Rows(string db, string sql)
+        {
+            var para = new StatPara { StrConnectionDes = db };
+            var rows = new List<string>();
+            using (var cmd = para.DbConnectionDes.CreateCommand())
+            {
+                cmd.CommandText = sql;
+                using (var r = cmd.ExecuteReader())
+                {
+                    while (r.Read()) rows.Add(string.Join("|", Enumerable.Range(0, r.FieldCount).Select(i => Convert.ToString(r[i]))));
+                }
+            }
+            para.CloseConnections();
+            return rows;
+        }
+
+        /// <summary>Runs a statistics command, setting its form, and returns the messages shown.</summary>
+        private List<string> RunStat<T>(string command, Action<T> options) where T : Form
+        {
+            var seen = new List<string>();
+            TestHost.Answer(f =>
+            {
+                if (f is T) { options((T)f); return TestHost.Close(f, DialogResult.OK); }
+                if (Message(f) == null) return false;
+                seen.Add(Message(f));
+                return TestHost.Close(f, DialogResult.OK);
+            }, () => Click(command));
+            return seen;
+        }
+
+        [Fact]
+        public void Statistics_NoProjectSaysOpenOne()
+        {
+            app = TestHost.Start("admin");
+            Assert.Equal(new[] { "当前没有打开工程，请打开" }, RunStat<FormCityStat>("CmdCityStat", f => { }));
+            Assert.Equal(new[] { "当前没有打开工程，请打开" }, RunStat<FormCountryStat>("CommandCountryStat", f => { }));
+        }
+
+        [Fact]
+        public void CityStat_UnitRowsThenStoredStatementGivesCityRows()
+        {
+            Open();
+            string db = Path.Combine(dir, "city.db");
+            List<string> seen = RunStat<FormCityStat>("CmdCityStat", f =>
+            {
+                Assert.Equal(new[] { "ZKC" }, f.m_strArraySubjectName);
+                f.m_strArrayYear = new[] { "2019" };
+                f.m_strArrayCityCodes = new[] { "420100" };
+                f.m_strArrayCityNames = new[] { "武汉's" };
+                f.m_shPointLenAcre = 0;
+                f.m_strConnectionDes = db;
+            });
+            Assert.Equal(new[] { "数据汇总完成" }, seen);
+            string q = "SELECT JB, XZQDM, XZQMC, TCMC, TBS, MJ FROM {0} ORDER BY JB";
+            Assert.Equal(new[] { "3|420100||地类图斑|2|20000", "4|4201|武汉's|地类图斑|2|20000" }, Rows(db, string.Format(q, "ZKC2019DLTB_ZP2")));
+            Assert.Equal(new[] { "3|420100||地类图斑|2|2", "4|4201|武汉's|地类图斑|2|2" }, Rows(db, string.Format(q, "ZKC2019DLTB_ZG4")));
+            Assert.Equal(new[] { "3|420100||行政区|1|1000000" }, Rows(db, string.Format(q, "ZKC2019XZQ_ZP2")));
+            Assert.Empty(Rows(db, "SELECT name FROM sqlite_master WHERE name LIKE '%_ZM%'"));
+        }
+
+        [Fact]
+        public void CountryStat_IniPerSubjectLogAndUnitRows()
+        {
+            Open();
+            string db = Path.Combine(dir, "county.db");
+            using (new ConfigScope().Set("Log.txt", ""))
+            {
+                List<string> seen = RunStat<FormCountryStat>("CommandCountryStat", f =>
+                {
+                    f.m_lstRegionCode = new[] { "420102" };
+                    f.m_lstRegionName = new[] { "江岸区" };
+                    f.m_strYear = "2019";
+                    f.m_shPointLenHektare = 0;
+                    f.m_strConnectionDes = db;
+                });
+                Assert.Equal(new[] { "数据汇总完成" }, seen);
+                Assert.Contains("县级汇总\t地类图斑,行政区\t", File.ReadAllText(Path.Combine(TestHost.Config, "Log.txt")));
+            }
+            Assert.Equal("[汇总信息]|PM=2|MU=2|GQ=0|TYPE=Q|EN=DLTB,XZQ|CH=地类图斑面积,行政区面积|XZQDM=420102|XZQMC=江岸区|YEAR=2019",
+                string.Join("|", File.ReadAllLines(Path.Combine(dir, "ZKC.ini")).Select(l => l.TrimEnd('\r'))));
+            Assert.Equal(new[] { "3|420102|地类图斑|2|30" }, Rows(db, "SELECT JB, XZQDM, TCMC, TBS, MJ FROM ZKC2019DLTB_ZM2"));
+        }
+
+        [Fact]
+        public void FormCommands_OpenTheirFormsWithWhatTheCodePasses()
+        {
+            Open();
+            string doc = Path.Combine(dir, "demo.mapx").Replace('/', '\\');
+            var expected = new Dictionary<string, string>
+            {
+                { "CmdImportTbls", "FrmImportTbls" }, { "CmdTstIptTbls", "FrmTstIptTbls" }, { "CmdTstManageTbl", "FormTstManager" },
+                { "CmdTstSum", "FormTstSum" }, { "CmdTstUserSet", "FormTstUserSet" }, { "CmdPrintTbls", "FormTstPrintTbls" },
+                { "Cmd_Stat_Print", "FormProvincePrint" }, { "CmdUnitStatLY", "FormProvinceStat Unit_Stat_LY" },
+                { "Cmd_Sum_Statistics", "FormProvinceStat Sum_Statistics" }, { "CommandYearStat", "FormProvinceStat YearStat" },
+                { "CmdResultSubmit", "FrmResultSumbit " + doc }, { "CommandPrintGrade", "FormPrintGrade " + doc.Substring(0, doc.LastIndexOf('\\')) },
+            };
+            foreach (var e in expected)
+            {
+                var got = new List<string>();
+                Func<Form, bool> record = f =>
+                {
+                    got.Add((f.GetType().Name + " " + (f is FormProvinceStat ? ((FormProvinceStat)f).Type.ToString() : f is FrmResultSumbit ? ((FrmResultSumbit)f).Path
+                        : f is FormPrintGrade ? ((FormPrintGrade)f).Path : "")).Trim());
+                    return TestHost.Close(f, DialogResult.OK);
+                };
+                TestHost.Answer(record, () => Click(e.Key));
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f is InfoForm).ToList()) record(f);
+                Assert.Equal(new[] { e.Value }, got);
+            }
         }
     }
 }

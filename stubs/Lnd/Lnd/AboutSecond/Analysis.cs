@@ -1,5 +1,4 @@
-// Stand-in for the maker's range-analysis engine (namespace Lnd.Analysis), plain: the result file holds the range
-// class and, per map layer, the features whose extent meets the range.
+// Stand-in for the maker's range-analysis engine (namespace Lnd.Analysis), plain: the result file holds the range class and, per map layer, the features whose extent meets the range.
 using System;
 using System.Collections.Generic;
 using System.IO;

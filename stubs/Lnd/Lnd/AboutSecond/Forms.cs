@@ -1,5 +1,4 @@
-// Stand-in for the maker's analysis dialogs (namespace Lnd.AboutSecond), plain: options entered in a property grid,
-// results shown as text.
+// Stand-in for the maker's analysis dialogs (namespace Lnd.AboutSecond), plain: options entered in a property grid, results shown as text.
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
@@ -47,7 +46,7 @@ namespace Lnd.AboutSecond
             }
         }
 
-        /// <summary>One property of the form; a list of texts is entered as "a,b,c".</summary>
+        /// <summary>One property of the form; a list of texts is entered as "a;b;c".</summary>
         private class Redirect : PropertyDescriptor
         {
             private readonly PropertyDescriptor inner;
@@ -65,12 +64,12 @@ namespace Lnd.AboutSecond
             public override object GetValue(object component)
             {
                 object v = inner.GetValue(owner);
-                return IsList ? string.Join(",", (string[])v ?? new string[0]) : v;
+                return IsList ? string.Join(";", (string[])v ?? new string[0]) : v;
             }
 
             public override void SetValue(object component, object value)
             {
-                inner.SetValue(owner, IsList ? ((string)value).Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries).Select(x => x.Trim()).ToArray() : value);
+                inner.SetValue(owner, IsList ? ((string)value).Split(new[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries).Select(x => x.Trim()).ToArray() : value);
             }
         }
     }

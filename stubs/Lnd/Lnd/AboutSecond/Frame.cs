@@ -1,5 +1,4 @@
-// Stand-in for the maker's frame parts the analyses use (namespace Lnd.BaseDC): the history tree's popup menus,
-// the layers opened for review, map sheets, and the frame's hold on the host application.
+// Stand-in for the maker's frame parts the analyses use (namespace Lnd.BaseDC): the history tree's popup menus, the layers opened for review, map sheets, and the frame's hold on the host application.
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;

@@ -1,5 +1,4 @@
-// Stand-in for the maker's GIS helpers the analyses use (namespace Lnd.BaseGisOper): current map and document,
-// line-to-polygon topology, class copy, default fields, data sources.
+// Stand-in for the maker's GIS helpers the analyses use (namespace Lnd.BaseGisOper): current map and document, line-to-polygon topology, class copy, default fields, data sources.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,5 +1,4 @@
-// Stand-in for the maker's drawing toolbar (namespace Lnd.JxEdit): the user drags on the map view to draw
-// rectangles, lines or buffer circles into the toolbar's classes, then presses 完成.
+// Stand-in for the maker's drawing toolbar (namespace Lnd.JxEdit): the user drags on the map view to draw rectangles, lines or buffer circles into the toolbar's classes, then presses 完成.
 using System;
 using System.Drawing;
 using System.Linq;

@@ -1,5 +1,4 @@
-// Stand-in for the maker's statistics libraries (namespaces Lnd.BaseStat, Lnd.StatEngine, Lnd.BaseOper.LndLog):
-// the statistics config and stored SQL from Config\Stat\StatConfig.xml, SQL run on SQLite (Mono.Data.Sqlite).
+// Stand-in for the maker's statistics libraries (namespaces Lnd.BaseStat, Lnd.StatEngine, Lnd.BaseOper.LndLog): the statistics config and stored SQL from Config\Stat\StatConfig.xml, SQL run on SQLite (Mono.Data.Sqlite).
 using System;
 using System.Collections;
 using System.Collections.Generic;
