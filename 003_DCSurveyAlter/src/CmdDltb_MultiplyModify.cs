@@ -60,6 +60,7 @@ namespace DC.SurveyAlter
 
         public void OnClick()
         {
+            Lnd.SurveyAlter.MultiAlterOperNew.BeginMultiplyAlter(Caption, false, "");
         }
         public void OnCreate(IApplication hook)
         {

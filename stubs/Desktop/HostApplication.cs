@@ -53,6 +53,7 @@ namespace DcDesktop
             ContentsViews = new Dictionary<string, IContentsView>();
             Commands = new Dictionary<string, ICommand>();
             Comboboxes = new Dictionary<string, IEditCombobox>();
+            PluginHost.Application = this;
         }
 
         /// <summary>Loads and starts the plug-ins; false when the welcome screen answers Cancel.</summary>
@@ -75,6 +76,9 @@ namespace DcDesktop
                     }
                 }
             }
+            // The frame comes first: dock windows created at initialisation (InitCreate) get OnCreate before the
+            // add-ins connect, so their ApplicationLoadedEvent handlers run before the add-ins' ones.
+            foreach (IDockWindow d in created.OfType<IDockWindow>().Where(d => d.InitCreate)) Load(d);
             foreach (IConnect c in created.OfType<IConnect>()) c.OnConnection(this);
             foreach (IWelcomeScreen w in created.OfType<IWelcomeScreen>())
             {
@@ -89,20 +93,22 @@ namespace DcDesktop
             WorkSpaceWindow = new DwWorkSpace(WorkSpaceEngine);
             DockWindows[WorkSpaceWindow.Name] = WorkSpaceWindow;
             MainForm = new MainForm(this);
-            foreach (IPlugin p in created.OfType<IPlugin>().Where(p => !(p is IWelcomeScreen)))
-            {
-                string name = p.GetType().FullName;
-                plugins[name] = p;
-                if (p is ICommand) { ((ICommand)p).OnCreate(this); Commands[name] = (ICommand)p; }
-                else if (p is IDockWindow) { ((IDockWindow)p).OnCreate(this); DockWindows[name] = (IDockWindow)p; }
-                else if (p is IEditCombobox) { ((IEditCombobox)p).OnCreate(this); Comboboxes[name] = (IEditCombobox)p; }
-                else if (p is IContentsView) ContentsViews[name] = (IContentsView)p;
-                if (PluginLoadedEvent != null) PluginLoadedEvent(p);
-            }
+            foreach (IPlugin p in created.OfType<IPlugin>().Where(p => !(p is IWelcomeScreen) && !plugins.ContainsValue(p))) Load(p);
             MainForm.Build();
             if (args.Length > 0 && args[0].EndsWith(".mapx")) OpenDocument(args[0]);
             if (ApplicationLoadedEvent != null) ApplicationLoadedEvent();
             return true;
+        }
+
+        private void Load(IPlugin p)
+        {
+            string name = p.GetType().FullName;
+            plugins[name] = p;
+            if (p is ICommand) { ((ICommand)p).OnCreate(this); Commands[name] = (ICommand)p; }
+            else if (p is IDockWindow) { ((IDockWindow)p).OnCreate(this); DockWindows[name] = (IDockWindow)p; }
+            else if (p is IEditCombobox) { ((IEditCombobox)p).OnCreate(this); Comboboxes[name] = (IEditCombobox)p; }
+            else if (p is IContentsView) ContentsViews[name] = (IContentsView)p;
+            if (PluginLoadedEvent != null) PluginLoadedEvent(p);
         }
 
         public void OpenDocument(string path)

@@ -71,6 +71,8 @@ namespace DcDesktop
                 IEditCombobox box = b.Value;
                 var combo = new ToolStripComboBox { ToolTipText = box.Caption, DropDownStyle = ComboBoxStyle.DropDownList, Width = Math.Max(120, box.Width) };
                 combo.DropDown += (s, e) => FillCombo(combo, box);
+                FillCombo(combo, box);
+                combo.SelectedItem = combo.Items.OfType<ComboBoxItem>().FirstOrDefault(i => Equals(i.value, box.Value));
                 combo.SelectedIndexChanged += (s, e) =>
                 {
                     var item = combo.SelectedItem as ComboBoxItem;

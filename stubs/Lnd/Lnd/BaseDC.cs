@@ -26,7 +26,7 @@ namespace Lnd.BaseDC
     public class LndDocOperator
     {
         public delegate void AfterViewDataHander(ViewDataInfo viewDataInfo);
-        public delegate void ClearViewDataHander();
+        public delegate void ClearViewDataHander(ViewDataType viewDataType);
 
         public static event AfterViewDataHander AfterViewData;
         public static event ClearViewDataHander ClearViewData;
@@ -36,9 +36,9 @@ namespace Lnd.BaseDC
             if (AfterViewData != null) AfterViewData(info);
         }
 
-        public static void ClearViewDataFunction()
+        public static void ClearViewDataFunction(ViewDataType type)
         {
-            if (ClearViewData != null) ClearViewData();
+            if (ClearViewData != null) ClearViewData(type);
         }
     }
 
@@ -75,7 +75,7 @@ namespace Lnd.BaseDC
         public void RefreshMapSheeTree() { RefreshCount++; }
     }
 
-    public static class LndFrame
+    public static partial class LndFrame
     {
         private static readonly LndHistoryTree historyTree = new LndHistoryTree();
         private static readonly MapSheetTool mapSheetTool = new MapSheetTool();

@@ -1,0 +1,256 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using DC.SurveyAlter;
+using DcDesktop;
+using Lnd.BaseAlter;
+using Lnd.BaseDC;
+using Lnd.SurveyAlter;
+using MapGIS.PluginEngine;
+using Xunit;
+
+namespace DC.Tests
+{
+    public class SurveyAlterTests
+    {
+        private static readonly string Mapx = Path.Combine(TestHost.Bin, "data", "surveyalter", "alter.mapx").Replace('/', '\\');
+
+        private static HostApplication Start(bool withMap = true)
+        {
+            return TestHost.Start("admin", withMap ? new[] { Mapx } : new string[0]);
+        }
+
+        /// <summary>Ends the host and drops the view-data handlers its dock window left on the static events.</summary>
+        private static void End(HostApplication app)
+        {
+            TestHost.Dispose(app);
+            foreach (string e in new[] { "AfterViewData", "ClearViewData" })
+                typeof(LndDocOperator).GetField(e, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        }
+
+        /// <summary>A message box's text (Mono keeps it in msgbox_text), else the form's type name.</summary>
+        private static string Seen(Form f)
+        {
+            FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+            return text == null ? f.GetType().Name : (string)text.GetValue(f);
+        }
+
+        /// <summary>Clicks the command with that caption, answering every dialog; returns what was shown.</summary>
+        private static List<string> Click(HostApplication app, string caption, Func<Form, DialogResult> answer = null)
+        {
+            var seen = new List<string>();
+            ICommand cmd = app.Commands.Values.Single(c => c.Caption == caption);
+            TestHost.Answer(f => { seen.Add(Seen(f)); return TestHost.Close(f, answer == null ? DialogResult.OK : answer(f)); }, () => app.ClickCommand(cmd));
+            return seen;
+        }
+
+        private static List<string> Records { get { return GApp.g_alterManageObj.Records.Select(r => r.ActName).ToList(); } }
+
+        [Fact]
+        public void AlterManageWindow_InitialisedByViewData_ClearedWithIt()
+        {
+            HostApplication app = Start();
+            try
+            {
+                var dock = (dockWndAlterManage)app.DockWindows["DC.SurveyAlter.dockWndAlterManage"];
+                CtrlAlterManage ctrl = dock.GetCtrl();
+                Assert.Contains(dock, app.MainForm.ShownDockWindows);
+                Assert.IsType<MG_AO_Driver>(GApp.g_driverobj);
+                Assert.IsType<MG_AO_OffLineDriver>(GApp.g_offdriverobj);
+                Assert.Same(dock.GetAlterManageObj(), GApp.g_alterManageObj);
+                Assert.True(ctrl.Initialised);
+                Assert.Equal("视图:当前状态", ctrl.ViewText);
+                Assert.Equal("地图:变更地图", ctrl.InfoText);
+                Click(app, "新增宗地");
+                Assert.Equal(new[] { "1. 新增宗地" }, ctrl.RecordList.Items.Cast<object>().Select(o => o.ToString()));
+                LndDocOperator.ClearViewDataFunction(ViewDataType.PrjData);
+                Assert.False(ctrl.Initialised);
+                Assert.Empty(ctrl.RecordList.Items);
+                Assert.Empty(Records);
+            }
+            finally { End(app); }
+        }
+
+        [Fact]
+        public void AlterManageWindow_TownshipModeAndVerificationSettings()
+        {
+            using (new ConfigScope().Set("Alter/AlterMode.xml", "<AlterMode Towns=\"420102001\" />")
+                .Set("Alter/AlterManage.xml", "<AlterManage UseAlterVerify=\"true\" DataState=\"EnumClsSmartProduct\" />"))
+            {
+                HostApplication app = Start();
+                try
+                {
+                    Assert.IsType<MG_AO_Driver_VillTown>(GApp.g_driverobj);
+                    Assert.Equal("全部状态", GApp.g_alterManageObj.CurView);
+                    Assert.Contains(app.Document.Maps[0].AllLayers(), l => l.Name == "地类图斑_alter");
+                    Click(app, "删除宗地");
+                    Assert.Equal("乡镇:420102001", GApp.g_alterManageObj.Records.Single().Note);
+                }
+                finally { End(app); }
+            }
+            using (new ConfigScope().Set("Alter/AlterManage.xml", "<AlterManage UseAlterVerify=\"true\" DataState=\"EnumClsNormal\" />"))
+            {
+                HostApplication app = Start();
+                try
+                {
+                    Assert.IsType<MG_AO_Driver>(GApp.g_driverobj);
+                    Assert.Equal("当前状态", GApp.g_alterManageObj.CurView);
+                    Assert.Contains(app.Document.Maps[0].AllLayers(), l => l.Name == "地类图斑_alter");
+                }
+                finally { End(app); }
+            }
+        }
+
+        [Fact]
+        public void DriverCommands_EachRecordsItsOwnAction()
+        {
+            HostApplication app = Start();
+            try
+            {
+                var acts = XElement.Load(Path.Combine(TestHost.Config, "Alter", "AlterOper.xml")).Elements("Act").ToList();
+                Assert.Equal(76, acts.Count);
+                foreach (XElement act in acts)
+                {
+                    string name = (string)act.Attribute("Cmd");
+                    // CmdOther_Union reports CmdZRZY_Union's Name too: the command is the one whose class bears the name.
+                    ICommand cmd = app.Commands.Values.Single(c => c.Name == name && c.GetType().Name.Equals(name, StringComparison.OrdinalIgnoreCase));
+                    Click(app, cmd.Caption, f => f is Lnd.MGBaseSurvey.FrmFunIntroduce ? DialogResult.OK : DialogResult.Yes);
+                    Assert.Equal(cmd.Caption, Records.Last());
+                }
+                Assert.Equal(acts.Count, Records.Count);
+            }
+            finally { End(app); }
+        }
+
+        [Fact]
+        public void ConfirmFirstCommands_CancelRunsNothing()
+        {
+            HostApplication app = Start();
+            try
+            {
+                foreach (string caption in new[] { "合并相邻且属性相同的地类图斑", "利用更新村级调查区", "利用更新行政区" })
+                {
+                    Assert.Equal(new[] { "FrmFunIntroduce" }, Click(app, caption, f => DialogResult.Cancel));
+                    Assert.Empty(Records);
+                }
+                Click(app, "更新0601地类", f => DialogResult.Yes);
+                Assert.True(GApp.bIsAutoUpdate);
+                Assert.StartsWith("是否将城镇村属性码标注201A/202A/203A", Click(app, "更新0601地类", f => DialogResult.No).Single());
+                Assert.False(GApp.bIsAutoUpdate);
+                Assert.Equal(new[] { "更新0601地类", "更新0601地类" }, Records);
+            }
+            finally { End(app); }
+        }
+
+        [Fact]
+        public void OtherFeatures_ComboboxLayerAndCaptionGiveTheAction()
+        {
+            HostApplication app = Start();
+            try
+            {
+                const string key = "DC.SurveyAlter.EditComboboxAlterLayer";
+                Assert.Equal(new object[] { "重要项目用地", "拆除未尽区", "推土区", "光伏板区", "无居民海岛" }, app.Comboboxes[key].Items.Select(i => i.value));
+                ToolStripComboBox combo = app.MainForm.FindCombobox(key);
+                Assert.Equal("重要项目用地", ((ComboBoxItem)combo.SelectedItem).value);
+                combo.SelectedIndex = 2;
+                Assert.Equal("推土区", app.Comboboxes[key].Value);
+                foreach (string caption in new[] { "新增", "属性修改", "删除", "分割", "合并" }) Assert.Empty(Click(app, caption));
+                Assert.Equal(new[] { "新增推土区", "推土区属性修改", "删除推土区", "分割推土区", "合并推土区" }, Records);
+                using (new ConfigScope().Set("Alter/AlterOper.xml", "<AlterOper><Other Layer=\"推土区\"><Act Name=\"新增推土区\" Caption=\"新增\" /></Other></AlterOper>"))
+                {
+                    Assert.Equal(new[] { "未找到当前变更类型的动作名称!" }, Click(app, "分割"));
+                }
+                Assert.Equal(5, Records.Count);
+            }
+            finally { End(app); }
+        }
+
+        [Fact]
+        public void WithoutMap_CommandsSayNoMapOrProject()
+        {
+            HostApplication app = Start(false);
+            try
+            {
+                Assert.Equal(new[] { "获取当前地图文档失败" }, Click(app, "新增通用图层"));
+                Assert.Equal(new[] { "获取当前地图文档失败" }, Click(app, "新增"));
+                Assert.Equal(new[] { "自动创建或打开项目失败,请先打开一个变更项目" }, Click(app, "变更后地类图斑属性维护"));
+                Assert.Empty(Records);
+            }
+            finally { End(app); }
+        }
+
+        [Fact]
+        public void ViewSwitches_ShowTheCurrentView()
+        {
+            HostApplication app = Start();
+            try
+            {
+                var views = new Dictionary<string, string>
+                {
+                    { "原始状态", "原始状态" }, { "当前状态（增量部分）", "当前状态（增量部分）" }, { "原始状态（增量部分）", "原始状态（增量部分）" },
+                    { "变更视图_任意动作时点视图", "当前状态（增量部分）" }, { "当前状态", "当前状态" },
+                };
+                foreach (var v in views)
+                {
+                    Click(app, v.Key);
+                    Assert.Equal("视图:" + v.Value, GApp.g_ctrlAlter.ViewText);
+                }
+            }
+            finally { End(app); }
+        }
+
+        [Fact]
+        public void BatchChanges_RecordTheirCaptions()
+        {
+            HostApplication app = Start();
+            try
+            {
+                foreach (string caption in new[] { "地类图斑批量变更", "土地整治项目变更", "地类图斑批量修改" }) Click(app, caption);
+                Assert.Equal(new[] { "1. 地类图斑批量变更", "2. 地类图斑批量变更 (土地整治项目变更)", "3. 地类图斑批量修改" },
+                    GApp.g_alterManageObj.Records.Select(r => r.ToString()));
+            }
+            finally { End(app); }
+        }
+
+        [Fact]
+        public void ExecuteActByName_RunsOnlyAKnownTypedAction()
+        {
+            HostApplication app = Start();
+            try
+            {
+                Func<string, Func<Form, DialogResult>> type = name => f => { ((FormInputActName)f).Input.Text = name; return DialogResult.OK; };
+                Click(app, "根据名称执行变更动作", type("删除宗地"));
+                Click(app, "根据名称执行变更动作", type("没有的动作"));
+                Click(app, "根据名称执行变更动作", f => DialogResult.Cancel);
+                Assert.Equal(new[] { "删除宗地" }, Records);
+            }
+            finally { End(app); }
+        }
+
+        [Fact]
+        public void ConsistencyCheck_IncrementMerge_AttributeMaintenance()
+        {
+            HostApplication app = Start();
+            try
+            {
+                Assert.Equal(new[] { "变更一致性检查完毕,1个地类图斑无地类编码" }, Click(app, "变更一致性检查"));
+                Click(app, "新增宗地");
+                Click(app, "删除宗地");
+                Click(app, "增量合并", f => DialogResult.Cancel);
+                Assert.Equal(2, Records.Count);
+                Click(app, "增量合并");
+                Assert.Empty(Records);
+                Assert.Equal(2, GApp.g_alterManageObj.MergedCount);
+                int rows = 0;
+                Click(app, "变更后地类图斑属性维护", f => { rows = ((RecordGridForm)f).Tables.Single().Rows.Count; return DialogResult.OK; });
+                Assert.Equal(3, rows);
+                Assert.Equal("变更地图", GApp.g_alterManageObj.m_openPrjObj.Name);
+            }
+            finally { End(app); }
+        }
+    }
+}
