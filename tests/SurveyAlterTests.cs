@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -9,7 +10,15 @@ using DC.SurveyAlter;
 using DcDesktop;
 using Lnd.BaseAlter;
 using Lnd.BaseDC;
+using Lnd.BaseGisOper;
+using Lnd.BaseOneMap;
+using Lnd.BaseOper;
+using Lnd.JxEdit;
+using Lnd.ToolOper;
 using Lnd.SurveyAlter;
+using MapGIS.GeoDataBase;
+using MapGIS.GeoMap;
+using MapGIS.GISControl;
 using MapGIS.PluginEngine;
 using Xunit;
 
@@ -44,7 +53,12 @@ namespace DC.Tests
         {
             var seen = new List<string>();
             ICommand cmd = app.Commands.Values.Single(c => c.Caption == caption);
-            TestHost.Answer(f => { seen.Add(Seen(f)); return TestHost.Close(f, answer == null ? DialogResult.OK : answer(f)); }, () => app.ClickCommand(cmd));
+            TestHost.Answer(f =>
+            {
+                if (f is FormProgress) return false;
+                seen.Add(Seen(f));
+                return TestHost.Close(f, answer == null ? DialogResult.OK : answer(f));
+            }, () => app.ClickCommand(cmd));
             return seen;
         }
 
@@ -249,6 +263,259 @@ namespace DC.Tests
                 Click(app, "变更后地类图斑属性维护", f => { rows = ((RecordGridForm)f).Tables.Single().Rows.Count; return DialogResult.OK; });
                 Assert.Equal(3, rows);
                 Assert.Equal("变更地图", GApp.g_alterManageObj.m_openPrjObj.Name);
+            }
+            finally { End(app); }
+        }
+    
+        private static void DeleteAll(string layer)
+        {
+            SFeatureCls cls = BaseGlobalOper.lndMapCurGetSfcls(layer);
+            foreach (long id in cls.Data.Features.Keys.ToList()) cls.Delete(id);
+        }
+
+        [Fact]
+        public void LayerChecks_MissingOrEmpty_NoStops_ResultOrNothingChanged()
+        {
+            HostApplication app = Start();
+            try
+            {
+                Assert.Equal(new[] { "重要项目用地图层不存在或者为空!" }, Click(app, "重要项目用地变更检查"));
+                Assert.Equal(new[] { "光伏板区图层不存在或者为空!" }, Click(app, "光伏板区变更检查"));
+                Assert.Equal(new[] { "是否开始对推土区图层进行检查？" }, Click(app, "推土区变更检查", f => DialogResult.No));
+                Assert.Equal(new[] { "是否开始对临时用地图层进行检查？", "检查完毕,当前临时用地图层内不存在发生变更的地类图斑" },
+                    Click(app, "临时用地变更检查", f => DialogResult.Yes));
+                DataTable rows = null;
+                Assert.Equal(new[] { "是否开始对推土区图层进行检查？", "Form_OtherAltCheck" }, Click(app, "推土区变更检查", f =>
+                {
+                    if (f is Form_OtherAltCheck) rows = (DataTable)((Form_OtherAltCheck)f).Grid.DataSource;
+                    return DialogResult.Yes;
+                }));
+                Assert.Equal(2L, rows.Rows.Cast<DataRow>().Single()["地类图斑ID"]);
+                Assert.Equal("normal", Environment.GetEnvironmentVariable("ThreadState"));
+            }
+            finally { End(app); }
+        }
+
+        [Fact]
+        public void AfterAlterCheck_ResultWindowHiddenAtLoad_FormOnlyWithDltb()
+        {
+            const string key = "DC.SurveyAlter.DockWndCheckResultAfterAlter";
+            string exe = Path.GetFileNameWithoutExtension(Application.ExecutablePath);
+            using (new ConfigScope().Set("Right/RightFunctions.xml", "<RightFunctions><Function 插件名称=\"" + exe + "\" 类型=\"1\" /><Function 插件名称=\"" + key + "\" 类型=\"1\" /></RightFunctions>"))
+            {
+                HostApplication normal = TestHost.Start("admin");
+                try
+                {
+                    Assert.False(normal.IsPluginVisible(key));
+                    Assert.DoesNotContain(normal.DockWindows[key], normal.MainForm.ShownDockWindows);
+                }
+                finally { End(normal); }
+            }
+            HostApplication app = Start();
+            try
+            {
+                int rows = 0;
+                Assert.Equal(new[] { "FormCheckAlter" }, Click(app, "变更后范围检查", f => { rows = ((FormCheckAlter)f).Tables.Single().Rows.Count; return DialogResult.OK; }));
+                Assert.Equal(2, rows);
+                DeleteAll("地类图斑");
+                Assert.Equal(new[] { "地类图斑图层为空" }, Click(app, "变更后范围检查"));
+            }
+            finally { End(app); }
+        }
+
+        [Fact]
+        public void EditAlterMode_SavesOnlyTownshipCodes()
+        {
+            using (new ConfigScope().Set("Alter/AlterMode.xml", "<AlterMode Towns=\"\" />"))
+            {
+                HostApplication app = Start();
+                try
+                {
+                    var listed = new List<string>();
+                    Func<int, Func<Form, DialogResult>> pick = i => f =>
+                    {
+                        CheckedListBox list = f.Controls.OfType<CheckedListBox>().FirstOrDefault();
+                        if (list == null) return DialogResult.OK;
+                        listed = list.Items.Cast<object>().Select(o => o.ToString()).ToList();
+                        list.SetItemChecked(i, true);
+                        return DialogResult.OK;
+                    };
+                    Assert.Equal(new[] { "PlainDialog", "该设置仅针对乡镇,请勿选择其他级别的行政区" }, Click(app, "变更乡镇设置", pick(1)));
+                    Assert.Equal(new[] { "420102001 一镇", "420102001001 一村" }, listed);
+                    Assert.Equal(new[] { "PlainDialog" }, Click(app, "变更乡镇设置", f => DialogResult.Cancel));
+                    Assert.Equal("", AlterModeCfg.GetTowns());
+                    Assert.Equal(new[] { "PlainDialog", "保存成功,可变更乡镇为:420102001" }, Click(app, "变更乡镇设置", pick(0)));
+                    Assert.Equal(EnumAlterMode.VillTown, AlterModeCfg.GetAlterMode());
+                    DeleteAll("行政区");
+                    Assert.Equal(new[] { "行政区图层为空!" }, Click(app, "变更乡镇设置"));
+                }
+                finally { End(app); }
+            }
+        }
+
+        [Fact]
+        public void ZdAndQlrLink_RectanglePicksZd_ReadOnlyOrEditable()
+        {
+            HostApplication app = Start();
+            try
+            {
+                MapControl map = app.MapView.MapControl;
+                List<DataTable> tables = null;
+                bool editable = true;
+                Func<Form, bool> read = f =>
+                {
+                    var form = (AttForm_ZD)f;
+                    tables = form.Tables.ToList();
+                    editable = form.Editable;
+                    if (editable) tables[1].Rows[0]["QLRMC"] = "王五";
+                    return TestHost.Close(f, DialogResult.OK);
+                };
+                Assert.Empty(Click(app, "宗地及权利人扩展表关联(查询)"));
+                Assert.IsType<SelectDataEx>(map.BasTool);
+                TestHost.Answer(read, () => map.Drag(190, 190, 210, 210));
+                Assert.False(editable);
+                Assert.Equal("1001", tables[0].Rows.Cast<DataRow>().Single()["标识码"]);
+                Assert.Equal("张三", tables[1].Rows.Cast<DataRow>().Single()["QLRMC"]);
+                Click(app, "宗地及权利人扩展表关联(编辑)");
+                TestHost.Answer(read, () => map.Drag(190, 190, 210, 210));
+                Assert.True(editable);
+                Assert.Equal("王五", BaseGlobalOper.lndMapCurGetObjcls("权利人扩展表").GetAtt(1).GetFldToStr("QLRMC"));
+                app.Document.Tables.Clear();
+                Assert.Equal(new[] { "没有打开权利人扩展图层" }, Click(app, "宗地及权利人扩展表关联(编辑)"));
+            }
+            finally { End(app); }
+            app = Start(false);
+            try { Assert.Equal(new[] { "没有打开宗地图层" }, Click(app, "宗地及权利人扩展表关联(查询)")); }
+            finally { End(app); }
+        }
+
+        [Fact]
+        public void EditAtt_ShowsEveryQlrRecordEditable()
+        {
+            HostApplication app = Start();
+            try
+            {
+                AttForm_QLR form = null;
+                Click(app, "编辑属性测试", f => { form = (AttForm_QLR)f; return DialogResult.Cancel; });
+                Assert.Equal(new[] { "张三", "李四" }, form.Tables.Single().Rows.Cast<DataRow>().Select(r => r["QLRMC"]));
+                Assert.True(form.Editable);
+            }
+            finally { End(app); }
+        }
+
+        [Fact]
+        public void RangeAnalyses_OnlyWhenTheyCanLoad()
+        {
+            HostApplication app = Start(false);
+            try { Assert.Equal(new[] { "当前地图中没有地类图斑图层" }, Click(app, "缓冲区分析")); }
+            finally { End(app); }
+            app = Start();
+            try
+            {
+                string result = null;
+                Func<Form, DialogResult> analyse = f =>
+                {
+                    var form = (FormImportAnalysis)f;
+                    form.Input.XMax = form.Input.YMax = 150;
+                    form.Input.Buffer = 100;
+                    form.Analyse();
+                    result = string.Join(";", form.Result.Rows.Cast<DataRow>().Select(r => r[0] + ":" + r[1] + ":" + r[2]));
+                    return DialogResult.OK;
+                };
+                Assert.Equal(new[] { "FormImportAnalysis" }, Click(app, "导入范围分析", analyse));
+                Assert.Equal("011:1:10000", result);
+                Click(app, "缓冲区分析", analyse);
+                Assert.Equal("011:1:10000;031:1:10000", result);
+            }
+            finally { End(app); }
+        }
+
+        [Fact]
+        public void DataCheckForBg_IniValuesReachTheForm()
+        {
+            using (new ConfigScope().Set("IniTmp.ini", "[CheckInfo]\nBGFW=推土区\nBGTC=地类图斑\n"))
+            {
+                HostApplication app = Start();
+                try
+                {
+                    string values = null, result = null;
+                    Click(app, "变更范围检查", f =>
+                    {
+                        var form = (FormDataCheckForBg)f;
+                        values = form.Values.BGFW + "," + form.Values.BGTC;
+                        form.Check();
+                        result = form.ResultText;
+                        return DialogResult.OK;
+                    });
+                    Assert.Equal("推土区,地类图斑", values);
+                    Assert.Equal("检查完毕,变更范围外的要素:1,3", result);
+                }
+                finally { End(app); }
+            }
+        }
+
+        private class LayoutView : ILayoutContentsView
+        {
+            public LayoutView() { LayoutControl = new LayoutControl(); }
+            public LayoutControl LayoutControl { get; private set; }
+            public string Caption { get { return "版面视图"; } }
+            public bool OnClose() { return true; }
+        }
+
+        [Fact]
+        public void ClearState_ResetsTheActiveView_EnabledOnlyWithOne()
+        {
+            HostApplication app = Start();
+            try
+            {
+                ICommand cmd = app.Commands["RALNEZO.SurveyAlter.CmdClearState"];
+                MapControl map = app.MapView.MapControl;
+                map.ActiveMap.GetSelectSet().Append(new SelectSetItem { Layer = map.ActiveMap[0], IDList = new List<long> { 1 } });
+                map.SetBasTool(new IATool());
+                map.SketchList.Add("草图");
+                map.ShowContextMenu = false;
+                AppDomain.CurrentDomain.SetData("AtomCopyDataEditOper", "复制");
+                Click(app, "清空状态");
+                Assert.Empty(map.ActiveMap.GetSelectSet().Get());
+                Assert.Null(map.BasTool);
+                Assert.Empty(map.SketchList);
+                Assert.True(map.ShowContextMenu);
+                Assert.Null(AppDomain.CurrentDomain.GetData("AtomCopyDataEditOper"));
+                var layout = new LayoutView();
+                layout.LayoutControl.SetBasTool(new IATool());
+                app.ActiveContentsView = layout;
+                Assert.True(app.IsPluginEnabled(cmd));
+                Click(app, "清空状态");
+                Assert.Null(layout.LayoutControl.BasTool);
+                Assert.True(layout.LayoutControl.ShowContextMenu);
+                app.ActiveContentsView = null;
+                Assert.False(app.IsPluginEnabled(cmd));
+            }
+            finally { End(app); }
+        }
+
+        [Fact]
+        public void RecordAlterHis_CirclePicksStates_OtherToolOrCommandEndsIt()
+        {
+            HostApplication app = Start();
+            try
+            {
+                MapControl map = app.MapView.MapControl;
+                Click(app, "恢复变更历史");
+                Assert.Equal("全部状态", GApp.g_alterManageObj.CurView);
+                map.Drag(250, 250, 255, 250);
+                FormRecordAlterHis his = Application.OpenForms.OfType<FormRecordAlterHis>().Single();
+                Assert.Equal(new object[] { 5L }, his.States.Items.Cast<object>());
+                Assert.Equal("当前状态", GApp.g_alterManageObj.CurView);
+                Click(app, "原始状态");
+                Assert.True(his.IsDisposed);
+                Click(app, "恢复变更历史");
+                map.SetBasTool(new IATool());
+                Assert.Equal("当前状态", GApp.g_alterManageObj.CurView);
+                Click(app, "恢复变更历史");
+                var seen = new List<string>();
+                TestHost.Answer(f => { seen.Add(Seen(f)); return TestHost.Close(f, DialogResult.OK); }, () => map.Drag(50, 50, 52, 50));
+                Assert.Equal(new[] { "此处未查询到变更历史!" }, seen);
             }
             finally { End(app); }
         }

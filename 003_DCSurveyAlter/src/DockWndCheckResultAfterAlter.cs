@@ -2,7 +2,7 @@ using Lnd.SurveyAlter;
 using MapGIS.PluginEngine;
 using System.Drawing;
 using System.Windows.Forms;
-namespace Dc.SurveyAlter
+namespace DC.SurveyAlter
 {
 	public class DockWndCheckResultAfterAlter : IDockWindow, IPlugin
 	{

@@ -26,7 +26,14 @@ namespace DcDesktop
         public IPluginContainer PluginContainer { get { return this; } }
         public IWorkSpace WorkSpaceEngine { get; private set; }
         public Document Document { get; private set; }
-        public IContentsView ActiveContentsView { get; set; }
+        private IContentsView activeView;
+
+        /// <summary>The active view; a change of it is announced through the state manager.</summary>
+        public IContentsView ActiveContentsView
+        {
+            get { return activeView; }
+            set { activeView = value; StateManager.OnStateChanged(this, new StateEventArgs()); }
+        }
         public StateManager StateManager { get; private set; }
         public Dictionary<string, IDockWindow> DockWindows { get; private set; }
         public Dictionary<string, IContentsView> ContentsViews { get; private set; }

@@ -265,9 +265,12 @@ namespace Lnd.ToolOper
             BufferAnalysis = bufferAnalysis;
             var grid = Controls.OfType<PropertyGrid>().First();
             grid.SelectedObject = Input;
+            Controls.Add(resultView);
             Controls.Add(new Label { Dock = DockStyle.Top, Height = 36, Text = description });
-            FormClosing += (s, e) => { if (DialogResult == DialogResult.OK) Analyse(); };
+            AddAction("分析", Analyse);
         }
+
+        private readonly DataGridView resultView = new DataGridView { Dock = DockStyle.Bottom, Height = 120, ReadOnly = true };
 
         /// <summary>False, with a message, when the current map has no 地类图斑 to analyse.</summary>
         public bool CanLoad()
@@ -277,7 +280,8 @@ namespace Lnd.ToolOper
             return false;
         }
 
-        private void Analyse()
+        /// <summary>Analyses the range entered and shows the result below it.</summary>
+        public void Analyse()
         {
             double b = BufferAnalysis ? Input.Buffer : 0;
             var range = new Rect(Input.XMin - b, Input.YMin - b, Input.XMax + b, Input.YMax + b);
@@ -290,7 +294,7 @@ namespace Lnd.ToolOper
             {
                 Result.Rows.Add(g.Key, g.Count(), g.Sum(f => f.Geometry is GeoPolygon ? ((GeoPolygon)f.Geometry).CalArea() : 0));
             }
-            MessageBox.Show(string.Join("\n", Result.Rows.Cast<DataRow>().Select(r => r[0] + ": " + r[1] + "个, " + r[2])), Text);
+            resultView.DataSource = Result;
         }
     }
 
@@ -310,20 +314,25 @@ namespace Lnd.ToolOper
         {
             Values = new Input { BGFW = bgfw, BGTC = bgtc };
             Controls.OfType<PropertyGrid>().First().SelectedObject = Values;
-            FormClosing += (s, e) => { if (DialogResult == DialogResult.OK) Check(); };
+            Controls.Add(result);
+            AddAction("检查", Check);
         }
 
-        private void Check()
+        private readonly Label result = new Label { Dock = DockStyle.Bottom, Height = 40 };
+        public string ResultText { get { return result.Text; } }
+
+        /// <summary>Checks the layers entered and shows the result below them.</summary>
+        public void Check()
         {
             SFeatureCls range = BaseGlobalOper.lndMapCurGetSfcls(Values.BGFW), layer = BaseGlobalOper.lndMapCurGetSfcls(Values.BGTC);
             if (range == null || layer == null)
             {
-                MessageBox.Show("变更范围或变更图层不存在");
+                result.Text = "变更范围或变更图层不存在";
                 return;
             }
             Outside = layer.Data.Features.Values.Where(f => f.Geometry == null || !range.Data.Features.Values.Any(r => r.Geometry != null && r.Geometry.GetExtent().Meets(f.Geometry.GetExtent())))
                 .Select(f => f.ID).ToList();
-            MessageBox.Show(Outside.Count == 0 ? "检查完毕,变更图层都在变更范围内" : "检查完毕,变更范围外的要素:" + string.Join(",", Outside), Text);
+            result.Text = Outside.Count == 0 ? "检查完毕,变更图层都在变更范围内" : "检查完毕,变更范围外的要素:" + string.Join(",", Outside);
         }
     }
 }

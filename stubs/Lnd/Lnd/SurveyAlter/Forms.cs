@@ -14,13 +14,23 @@ namespace Lnd.SurveyAlter
     /// <summary>A plain dialog: a body control above OK and Cancel.</summary>
     public class PlainDialog : Form
     {
+        private readonly FlowLayoutPanel bar;
+
+        /// <summary>Adds a button that runs the dialog's work.</summary>
+        protected void AddAction(string text, Action run)
+        {
+            var b = new Button { Text = text };
+            b.Click += (s, e) => run();
+            bar.Controls.Add(b);
+        }
+
         public PlainDialog(string title, Control body)
         {
             Text = title;
             Width = 520;
             Height = 360;
             StartPosition = FormStartPosition.CenterParent;
-            var bar = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 34, FlowDirection = FlowDirection.RightToLeft };
+            bar = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 34, FlowDirection = FlowDirection.RightToLeft };
             var cancel = new Button { Text = "取消", DialogResult = DialogResult.Cancel };
             var ok = new Button { Text = "确定", DialogResult = DialogResult.OK };
             bar.Controls.Add(cancel);
