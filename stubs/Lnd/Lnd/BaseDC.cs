@@ -26,7 +26,7 @@ namespace Lnd.BaseDC
     public partial class LndDocOperator
     {
         public delegate void AfterViewDataHander(ViewDataInfo viewDataInfo);
-        public delegate void ClearViewDataHander();
+        public delegate void ClearViewDataHander(ViewDataType viewDataType);
 
         public static event AfterViewDataHander AfterViewData;
         public static event ClearViewDataHander ClearViewData;
@@ -36,9 +36,9 @@ namespace Lnd.BaseDC
             if (AfterViewData != null) AfterViewData(info);
         }
 
-        public static void ClearViewDataFunction()
+        public static void ClearViewDataFunction(ViewDataType type)
         {
-            if (ClearViewData != null) ClearViewData();
+            if (ClearViewData != null) ClearViewData(type);
         }
     }
 

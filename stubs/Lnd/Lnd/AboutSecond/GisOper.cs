@@ -17,22 +17,9 @@ namespace Lnd.BaseGisOper
 {
     public static partial class BaseGlobalOper
     {
-        public static MapControl lndGetCurMapCtrl(IApplication app)
-        {
-            app = app ?? LndFrame.App;
-            var view = app == null ? null : app.ActiveContentsView as IMapContentsView;
-            return view == null ? null : view.MapControl;
-        }
-
-        public static Map lndGetCurMap(IApplication app = null)
-        {
-            MapControl ctrl = lndGetCurMapCtrl(app);
-            return ctrl == null ? null : ctrl.ActiveMap;
-        }
-
         public static string lndGetCurDocumetFilePath(IApplication app = null)
         {
-            app = app ?? LndFrame.App;
+            app = app ?? PluginHost.Application;
             return app == null || app.Document == null ? null : app.Document.FilePath;
         }
 
