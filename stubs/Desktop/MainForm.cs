@@ -135,6 +135,7 @@ namespace DcDesktop
                 TabControl tabs = docks.Values.First(d => d.TabPages.Contains(page) || page.Tag == d);
                 if (show && page.Parent == null) { tabs.TabPages.Add(page); }
                 else if (!show && page.Parent != null) { page.Tag = tabs; tabs.TabPages.Remove(page); }
+                tabs.Visible = tabs.TabCount > 0;
             }
         }
 
