@@ -270,7 +270,7 @@ namespace DC.Tests
         private static void DeleteAll(string layer)
         {
             SFeatureCls cls = BaseGlobalOper.lndMapCurGetSfcls(layer);
-            foreach (long id in cls.Data.Features.Keys.ToList()) cls.Delete(id);
+            cls.Data.Features.Clear();
         }
 
         [Fact]

@@ -11,8 +11,6 @@ namespace DevExpress.Utils
         private readonly Control owner;
         public AppearanceObject(Control owner) { this.owner = owner; }
         public Color ForeColor { get { return owner.ForeColor; } set { owner.ForeColor = value; } }
-        public Color BackColor { get { return owner.BackColor; } set { owner.BackColor = value; } }
-        public Font Font { get { return owner.Font; } set { owner.Font = value; } }
     }
 }
 

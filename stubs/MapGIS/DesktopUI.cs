@@ -153,13 +153,6 @@ namespace MapGIS.Desktop.UI.Controls
             if (sub != null && sub.Items != null) foreach (var c in sub.Items) strip.DropDownItems.Add(ToStrip(c));
             return strip;
         }
-
-        /// <summary>Sets a layer's state, as the user does in the tree, and raises StateChanged.</summary>
-        public void SetState(MapLayer layer, LayerState state)
-        {
-            layer.State = state;
-            if (StateChanged != null) StateChanged(this, EventArgs.Empty);
-        }
     }
 }
 

@@ -147,10 +147,8 @@ namespace MapGIS.GeoDataBase
     {
         public SetCursorType CursorType { get; set; }
         public IGeometry Spatial { get; private set; }
-        public string Filter { get; set; }
 
         public void SetSpatial(IGeometry geometry, SpaQueryMode mode) { Spatial = geometry; }
-        public void SetFilter(string filter) { Filter = filter; }
         public void Dispose() { }
 
         internal bool Accepts(Feature f)
@@ -189,7 +187,6 @@ namespace MapGIS.GeoDataBase
         public ClsData Data { get { return data; } }
         public string URL { get { return data == null ? "" : data.URL; } }
         public string Name { get { return data == null ? "" : data.Name; } }
-        public string ClsName { get { return Name; } }
         public long Count { get { return data == null ? 0 : data.Features.Count; } }
         public Fields Fields { get { return data == null ? null : data.Fields; } }
         public DataBase GDataBase { get; protected set; }
@@ -228,7 +225,6 @@ namespace MapGIS.GeoDataBase
             return true;
         }
 
-        public bool Delete(long id) { return data != null && data.Features.Remove(id); }
         public void Close() { }
         public void Dispose() { }
     }
@@ -268,17 +264,6 @@ namespace MapGIS.GeoDataBase
 
     public class ObjectCls : XClsBase
     {
-        public ObjectCls() { }
-        public ObjectCls(DataBase db) : base(db) { }
         public ObjectCls(ClsData data) : base(data) { }
-
-        public int Create(string name, Fields flds)
-        {
-            if (GDataBase == null) return 0;
-            Attach(GDataBase.CreateCls(name, GeomType.Unknown, 0, flds, "ocls"));
-            return GDataBase.Classes.IndexOf(data) + 1;
-        }
-
-        public long Append(Record att) { return data == null ? 0 : data.Append(null, att, null); }
     }
 }

@@ -87,8 +87,6 @@ namespace MapGIS.GeoMap
 
         public override DocItemType DocItemType { get { return DocItemType.MAP; } }
         public SelectSet GetSelectSet() { return selectSet; }
-        public int LayerCount { get { return Count; } }
-        public MapLayer get_Layer(int i) { return this[i]; }
 
         /// <summary>Every non-group layer of the map, depth first.</summary>
         public IEnumerable<MapLayer> AllLayers()
@@ -133,12 +131,6 @@ namespace MapGIS.GeoMap
         }
 
         public bool IsOpened { get { return FilePath != null; } }
-
-        public void New()
-        {
-            Close();
-            if (CreatedDocument != null) CreatedDocument(this, EventArgs.Empty);
-        }
 
         public void Close()
         {

@@ -43,6 +43,12 @@ namespace MapGIS.GeoObjects.Geometry
             XMin = xmin; YMin = ymin; XMax = xmax; YMax = ymax;
         }
 
+        /// <summary>The extent spanned by two corners, such as the ends of a drag.</summary>
+        public static Rect Of(Dots3D a, Dots3D b)
+        {
+            return new Rect(Math.Min(a.X, b.X), Math.Min(a.Y, b.Y), Math.Max(a.X, b.X), Math.Max(a.Y, b.Y));
+        }
+
         public bool Meets(Rect other)
         {
             return other != null && XMin <= other.XMax && other.XMin <= XMax && YMin <= other.YMax && other.YMin <= YMax;
@@ -119,15 +125,6 @@ namespace MapGIS.GeoObjects.Geometry
             return Math.Abs(s) / 2;
         }
 
-        public double CalLength()
-        {
-            double s = 0;
-            for (int i = 0; i + 1 < Dots.Length; i++)
-            {
-                s += Math.Sqrt(Math.Pow(Dots[i + 1].X - Dots[i].X, 2) + Math.Pow(Dots[i + 1].Y - Dots[i].Y, 2));
-            }
-            return s;
-        }
     }
 
     public class GeoPolygons : IGeometry, IDisposable
@@ -219,11 +216,6 @@ namespace MapGIS.GeoObjects.Att
         {
             if (Fields.GetItem(name) == null) Fields.AppendField(new Field { FieldName = name });
             values[name] = value;
-        }
-
-        public void set_FldVal(int index, object value)
-        {
-            set_FldVal(Fields[index].FieldName, value);
         }
 
         public string GetFldToStr(string name)

@@ -83,11 +83,9 @@ namespace Lnd.BaseDC
         public static LndHistoryTree HistoryTree { get { return historyTree; } }
         public static RegionTool LndRegionTool { get; set; }
         public static MapSheetTool LndMapSheetTool { get { return mapSheetTool; } }
-        public static bool RegionPrepared { get; private set; }
 
         public static void PrepareRegion()
         {
-            RegionPrepared = true;
             if (LndRegionTool == null) LndRegionTool = new RegionTool();
         }
     }

@@ -26,10 +26,6 @@ namespace Lnd.SurveyManager
         public static event InitHandle InitEvent;
         public static event SaveHandle SaveEvent;
         public static event NewAchieveHandle NewAchieveEvent;
-
-        public static void RaiseInit(object comboBoxEdit) { if (InitEvent != null) InitEvent(comboBoxEdit); }
-        public static bool RaiseSave(string catalogue) { bool r = false; if (SaveEvent != null) SaveEvent(catalogue, ref r); return r; }
-        public static void RaiseNewAchieve(string catalogue) { if (NewAchieveEvent != null) NewAchieveEvent(catalogue); }
     }
 
     /// <summary>Achievement catalogues are the folders under Config\Achievement; the current one is kept in SysSet.ini.</summary>

@@ -119,7 +119,7 @@ namespace Lnd.JxEdit
                 case JxEditMode.RegCls:
                     if (a.X == b.X || a.Y == b.Y) return;
                     RegSFCls = Cls(RegSFCls, "RegSFCls", GeomType.Reg);
-                    RegSFCls.Append(GeoPolygon.FromRect(new Rect(Math.Min(a.X, b.X), Math.Min(a.Y, b.Y), Math.Max(a.X, b.X), Math.Max(a.Y, b.Y))), null, null);
+                    RegSFCls.Append(GeoPolygon.FromRect(Rect.Of(a, b)), null, null);
                     break;
                 case JxEditMode.绘制线:
                 case JxEditMode.Line:

@@ -207,7 +207,7 @@ namespace Lnd.JxEdit
             if (map == null) return;
             double r = Math.Sqrt(Math.Pow(to.X - from.X, 2) + Math.Pow(to.Y - from.Y, 2));
             Func<Rect, bool> meets = type == SelectType.Rect
-                ? new Rect(Math.Min(from.X, to.X), Math.Min(from.Y, to.Y), Math.Max(from.X, to.X), Math.Max(from.Y, to.Y)).Meets
+                ? Rect.Of(from, to).Meets
                 : (Func<Rect, bool>)(e => e != null && Math.Pow(Math.Max(e.XMin - from.X, Math.Max(0, from.X - e.XMax)), 2) + Math.Pow(Math.Max(e.YMin - from.Y, Math.Max(0, from.Y - e.YMax)), 2) <= r * r);
             SelectSet set = map.GetSelectSet();
             set.Clear();

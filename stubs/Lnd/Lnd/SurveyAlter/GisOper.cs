@@ -50,11 +50,6 @@ namespace Lnd.BaseGisOper
 
     public static partial class BaseMapOper
     {
-        public static MapLayer lndMapGetLayer(Map map, string name)
-        {
-            return map == null ? null : map.AllLayers().FirstOrDefault(l => l.Name == name);
-        }
-
         public static SFeatureCls lndMapGetsfcls(Map map, string name, bool visibleOnly)
         {
             MapLayer layer = lndMapGetLayer(map, name);
