@@ -149,13 +149,20 @@ namespace DC.Tests
             }
             RunCounty(f => { f.m_strGrade = "县级"; });
             string folder = AnalysisFolders().Single();
-            string time = Path.GetFileName(folder).Substring("裁剪分析".Length);
+            Func<string, IEnumerable<string>> parcels = path => DataBase.Get("MapGisLocal").Classes
+                .Single(c => c.Name == Path.GetFileName(path).Substring("裁剪分析".Length) + "ClipFrame").Features.Values.Select(f => f.Att.GetFldToStr("地块名称"));
             var ini = Ini(folder);
             Assert.Equal("Q", ini["TYPE"]);
             Assert.False(ini.ContainsKey("CBJB"));
-            ClsData clip = DataBase.Get("MapGisLocal").Classes.Single(c => c.Name == time + "ClipFrame");
-            Assert.Equal(new[] { "地块1", "地块2" }, clip.Features.Values.Select(f => f.Att.GetFldToStr("地块名称")));
+            Assert.Equal(new[] { "地块1", "地块2" }, parcels(folder));
             Assert.Equal(2, Result(folder)["地类图斑"]);
+            // One rectangle drawing analysed twice: the second run names its parcel as the first did.
+            Click("Cmd_MultRect_Country");
+            Map.Drag(10, 10, 60, 60);
+            RunCounty(f => { f.m_strGrade = "县级"; });
+            Click("Cmd_MultRect_Country");
+            RunCounty(f => { f.m_strGrade = "县级"; });
+            Assert.All(AnalysisFolders().OrderBy(d => d).Skip(1), d => Assert.Equal(new[] { "地块1" }, parcels(d)));
         }
 
         [Fact]
@@ -177,11 +184,8 @@ namespace DC.Tests
         public void ProvinceAnalyses_HandTheDrawnClassAndTypeToTheDialogThenClear()
         {
             Open();
-            LndDocOperator.AdjustedLayers = new[] { "2019", "2019", "", null, "2020" }.Select((y, i) => new LayerNodeInfo
-            {
-                StrSubName = y == null ? "GH" : "ZKC",
-                DicClassfyInfo = y == null ? new Dictionary<string, string>() : new Dictionary<string, string> { { "年度", y } }
-            }).ToList();
+            // Layers for review: two of ZKC 2019, one of ZKC with no year, one of GH.
+            app.OpenDocument(Path.Combine(dir, "review.mapx").Replace('/', '\\'));
             var cases = new[]
             {
                 Tuple.Create("Cmd_Rect_Province", "矩形", AnalysisType.省分析),
@@ -210,7 +214,8 @@ namespace DC.Tests
                 Assert.Null(JxEditTool.RegSFCls ?? JxEditTool.LinSFCls ?? JxEditTool.BufferRegSFCls);
                 if (c.Item1 == "Cmd_Adjust_Province")
                 {
-                    Assert.Equal(new[] { "2019", "2020" }, got.SubYears["ZKC"]);
+                    Assert.Equal(new[] { "ZKC", "GH" }, got.SubYears.Keys);
+                    Assert.Equal(new[] { "2019" }, got.SubYears["ZKC"]);
                     Assert.Empty(got.SubYears["GH"]);
                 }
             }
@@ -244,6 +249,8 @@ namespace DC.Tests
             File.Copy(Path.Combine(dir, "demo.mapx"), Path.Combine(dir, "History", "裁剪分析", "裁剪分析1", "r.mapx"));
             LndHistoryTree tree = LndFrame.HistoryTree;
             Assert.Contains(app.DockWindows.Values, w => w.ChildHWND == tree);
+            // AdjustMenu, which has no caption, adds its item to the popup but stands in no menu.
+            Assert.DoesNotContain(app.MainForm.MainMenuStrip.Items.Cast<ToolStripItem>(), i => string.IsNullOrEmpty(i.Text));
             var seen = new List<string>();
             foreach (string node in new[] { "裁剪分析1", "裁剪分析2" })
             {
@@ -301,16 +308,20 @@ namespace DC.Tests
         {
             Open();
             string db = Path.Combine(dir, "city.db");
-            List<string> seen = RunStat<FormCityStat>("CmdCityStat", f =>
+            // Run twice: the second run replaces the city's rows.
+            for (int run = 0; run < 2; run++)
             {
-                Assert.Equal(new[] { "ZKC" }, f.m_strArraySubjectName);
-                f.m_strArrayYear = new[] { "2019" };
-                f.m_strArrayCityCodes = new[] { "420100" };
-                f.m_strArrayCityNames = new[] { "武汉's" };
-                f.m_shPointLenAcre = 0;
-                f.m_strConnectionDes = db;
-            });
-            Assert.Equal(new[] { "数据汇总完成" }, seen);
+                List<string> seen = RunStat<FormCityStat>("CmdCityStat", f =>
+                {
+                    Assert.Equal(new[] { "ZKC" }, f.m_strArraySubjectName);
+                    f.m_strArrayYear = new[] { "2019" };
+                    f.m_strArrayCityCodes = new[] { "420100" };
+                    f.m_strArrayCityNames = new[] { "武汉's" };
+                    f.m_shPointLenAcre = 0;
+                    f.m_strConnectionDes = db;
+                });
+                Assert.Equal(new[] { "数据汇总完成" }, seen);
+            }
             string q = "SELECT JB, XZQDM, XZQMC, TCMC, TBS, MJ FROM {0} ORDER BY JB";
             Assert.Equal(new[] { "3|420100||地类图斑|2|20000", "4|4201|武汉's|地类图斑|2|20000" }, Rows(db, string.Format(q, "ZKC2019DLTB_ZP2")));
             Assert.Equal(new[] { "3|420100||地类图斑|2|2", "4|4201|武汉's|地类图斑|2|2" }, Rows(db, string.Format(q, "ZKC2019DLTB_ZG4")));

@@ -147,44 +147,47 @@ namespace DC.Tests
         }
 
         [Fact]
-        public void HelpMenu_OpensBothAboutDialogs()
+        public void HelpMenu_OpensBothAboutDialogs_SystemShowsTheUpdateVersionFile()
         {
             HostApplication app = TestHost.Start("admin");
+            string version = Path.Combine(TestHost.Bin, "version.xml");
             try
             {
                 var texts = new List<string>();
+                bool updateShown = true;
                 Func<Form, bool> read = f =>
                 {
                     texts.Add(f.Text);
                     texts.AddRange(f.Controls.Cast<Control>().Select(c => c.Text));
+                    Control update = f.Controls.Find("labelControlSurveyUdt", true).FirstOrDefault();
+                    updateShown = update != null && update.Visible;
                     return TestHost.Close(f, DialogResult.OK);
                 };
-                TestHost.Answer(read, () => app.MainForm.ShowAbout("DC.AppLoadInfo.AboutGIS", new object[] { app }));
+                Func<string, Action> help = item => () => app.MainForm.MainMenuStrip.Items.Cast<ToolStripMenuItem>()
+                    .Single(i => i.Text == "帮助").DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == item).PerformClick();
+                TestHost.Answer(read, help("关于"));
                 Assert.Contains("关于国土调查数据管理系统", texts);
                 Assert.Contains("版权所有 (C) 国土调查", texts);
                 Assert.Contains(texts, t => t.Contains("10.5.0.0"));
                 texts.Clear();
-                TestHost.Answer(read, () => app.MainForm.ShowAbout("DC.AppLoadInfo.AboutLndSystem", new object[0]));
+                TestHost.Answer(read, help("关于系统"));
                 Assert.Contains("关于 国土调查数据管理系统", texts);
                 Assert.Contains("系统版本:3.0.0", texts);
+                Assert.False(updateShown);
+                // A version file written beside the plug-ins: 关于系统 reads it and removes the plain copy.
+                Assert.True(VersionInfo.WriteXML(new VersionInfo { strCurVersion = "3.1.2" }, version.Replace('/', '\\')));
+                Assert.DoesNotContain("3.1.2", File.ReadAllText(version));
+                texts.Clear();
+                TestHost.Answer(read, help("关于系统"));
+                Assert.Contains("更新版本:3.1.2", texts);
+                Assert.True(updateShown);
+                Assert.False(File.Exists(Path.Combine(TestHost.Bin, "secret.xml")));
             }
-            finally { TestHost.Dispose(app); }
-        }
-
-        [Fact]
-        public void VersionInfo_RoundTripsThroughEncryptedFile()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "dc-ver-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            string file = (dir + "/version.xml").Replace('/', '\\');
-            try
+            finally
             {
-                Assert.True(VersionInfo.WriteXML(new VersionInfo { strCurVersion = "3.1.2" }, file));
-                Assert.DoesNotContain("3.1.2", File.ReadAllText(dir + "/version.xml"));
-                Assert.Equal("3.1.2", VersionInfo.ReadXML(file).strCurVersion);
-                Assert.False(File.Exists(dir + "/secret.xml"));
+                File.Delete(version);
+                TestHost.Dispose(app);
             }
-            finally { Directory.Delete(dir, true); }
         }
     }
 }

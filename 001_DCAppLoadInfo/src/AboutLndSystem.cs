@@ -62,7 +62,7 @@ namespace DC.AppLoadInfo
             this.labelSystemName.Text = "系统名称:" + address.StrCurChSysName;
             this.labelControlSystemVersion.Text = "系统版本:" + dcexpVersion;
             this.Text = "关于 " + address.StrCurChSysName;
-            string path = Path.Combine(directoryName, "version.xml");
+            string path = directoryName + @"\version.xml";
             if (File.Exists(path))
             {
                 VersionInfo info = VersionInfo.ReadXML(path);

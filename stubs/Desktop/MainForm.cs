@@ -50,7 +50,8 @@ namespace DcDesktop
             Controls.AddRange(docks.Values.ToArray());
             foreach (var d in app.DockWindows) AddDock(d.Key, d.Value);
             foreach (var tabs in docks.Values) tabs.Visible = tabs.TabCount > 0;
-            foreach (var group in app.Commands.GroupBy(c => c.Value.Category ?? ""))
+            // Only commands with a caption are placed; the others are created all the same.
+            foreach (var group in app.Commands.Where(c => !string.IsNullOrEmpty(c.Value.Caption)).GroupBy(c => c.Value.Category ?? ""))
             {
                 var top = new ToolStripMenuItem(group.Key);
                 foreach (var c in group)

@@ -188,7 +188,8 @@ namespace MapGIS.GeoDataBase
         public string URL { get { return data == null ? "" : data.URL; } }
         public string Name { get { return data == null ? "" : data.Name; } }
         public long Count { get { return data == null ? 0 : data.Features.Count; } }
-        public Fields Fields { get { return data == null ? null : data.Fields; } }
+        /// <summary>A description of the class's fields: a copy, so only Create with them makes a class that has them.</summary>
+        public Fields Fields { get { return data == null ? null : data.Fields.Clone(); } }
         public DataBase GDataBase { get; protected set; }
         public int DsID { get { return data == null ? 0 : data.DsID; } }
         public int SrID { get { return 1; } }

@@ -1,8 +1,10 @@
 // Stand-in for the maker's frame parts the analyses use (namespace Lnd.BaseDC): the history tree's popup menus, the layers opened for review, map sheets, and the frame's hold on the host application.
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using MapGIS.GeoObjects.Geometry;
 using MapGIS.GeoObjects.SpatialRef;
 using MapGIS.PluginEngine;
@@ -137,8 +139,25 @@ namespace Lnd.BaseDC
 
     public partial class LndDocOperator
     {
-        /// <summary>The layers the user opened for review (调阅), with their subject and classification.</summary>
-        public static List<LayerNodeInfo> AdjustedLayers { get; set; }
+        /// <summary>
+        /// The layers the user opened for review (调阅), with their subject and classification: the layers of the open
+        /// document that name a subject (<c>subject</c>), with 年度 where they name a year (<c>year</c>).
+        /// </summary>
+        public static List<LayerNodeInfo> AdjustedLayers
+        {
+            get
+            {
+                string path = LndFrame.App == null ? null : LndFrame.App.Document.FilePath;
+                if (path == null) return null;
+                XElement root;
+                using (var stream = File.OpenRead(path)) root = XElement.Load(stream);
+                return root.Descendants("layer").Where(l => l.Attribute("subject") != null).Select(l => new LayerNodeInfo
+                {
+                    StrSubName = (string)l.Attribute("subject"),
+                    DicClassfyInfo = l.Attribute("year") == null ? new Dictionary<string, string>() : new Dictionary<string, string> { { "年度", (string)l.Attribute("year") } }
+                }).ToList();
+            }
+        }
     }
 
     public class MapSheetObject
