@@ -130,7 +130,6 @@ namespace DC.Tests
                 foreach (XElement act in acts)
                 {
                     string name = (string)act.Attribute("Cmd");
-                    // CmdOther_Union reports CmdZRZY_Union's Name too: the command is the one whose class bears the name.
                     ICommand cmd = app.Commands.Values.Single(c => c.Name == name && c.GetType().Name.Equals(name, StringComparison.OrdinalIgnoreCase));
                     Click(app, cmd.Caption, f => f is Lnd.MGBaseSurvey.FrmFunIntroduce ? DialogResult.OK : DialogResult.Yes);
                     Assert.Equal(cmd.Caption, Records.Last());

@@ -73,6 +73,7 @@ namespace DC.SurveyAlter
             else
             {
                 XtraMessageBox.Show("自动创建或打开项目失败,请先打开一个变更项目", "提示");
+                formdltbattoper.Dispose();
                 return;
             }
 

@@ -69,10 +69,12 @@ namespace DC.SurveyAlter
             }
             string titleStr = this.Caption;
             string contentStr = "        此功能用于在进行划归操作之后,根据d座落单位代码】发生变化的【地类图斑】,合并生成【村级调查区】,并填写【调查面积】为包含的【地类图斑】的【图斑面积】之和。";
-            Lnd.MGBaseSurvey.FrmFunIntroduce dlg = new Lnd.MGBaseSurvey.FrmFunIntroduce(titleStr, contentStr);
-            if (dlg.ShowDialog() != DialogResult.OK)
+            using (Lnd.MGBaseSurvey.FrmFunIntroduce dlg = new Lnd.MGBaseSurvey.FrmFunIntroduce(titleStr, contentStr))
             {
-                return;
+                if (dlg.ShowDialog() != DialogResult.OK)
+                {
+                    return;
+                }
             }
 
             (Lnd.SurveyAlter.GApp.g_driverobj as alter.AO_Driver).go("", true);

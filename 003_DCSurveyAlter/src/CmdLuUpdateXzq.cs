@@ -66,10 +66,12 @@ namespace DC.SurveyAlter
             string strCOption = Caption;
             string strSOption = "        此功能用于在进行划归操作之后,根据d座落单位代码】发生变化的【地类图斑】,合并生成【行政区】,并填写【调查面积】为包含的【地类图斑】的【图斑面积】之和。";
             
-            FrmFunIntroduce frmFunIntroduce = new FrmFunIntroduce(strCOption, strSOption);
-            if (frmFunIntroduce.ShowDialog() != DialogResult.OK)
+            using (FrmFunIntroduce frmFunIntroduce = new FrmFunIntroduce(strCOption, strSOption))
             {
-                return;
+                if (frmFunIntroduce.ShowDialog() != DialogResult.OK)
+                {
+                    return;
+                }
             }
             
             int retFlag = Lnd.SurveyAlter.GApp.g_driverobj.go("", true);

@@ -56,7 +56,7 @@ namespace DC.SurveyAlter
 		{
 			get
 			{
-				return "CmdZRZY_Union";
+				return "CmdOther_Union";
 			}
 		}
 

@@ -102,6 +102,7 @@ namespace DC.SurveyAlter
                 frm.SetQLRLyr(mg);
                 frm.SetIsModifyPro(true);
                 frm.ShowDialog();
+                frm.Dispose();
                 break;
             }
         }

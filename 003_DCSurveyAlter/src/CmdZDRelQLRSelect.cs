@@ -102,6 +102,7 @@ namespace DC.SurveyAlter
                 var mg = new Lnd.SurveyAlter.MG_LayerInfo {TmpOCls = QLRExLyr};
                 frm.SetQLRLyr(mg);
                 frm.ShowDialog();
+                frm.Dispose();
                 break;
             }
         }

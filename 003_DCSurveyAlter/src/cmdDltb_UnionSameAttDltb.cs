@@ -68,10 +68,12 @@ namespace DC.SurveyAlter
             }
             string titleStr = this.Caption;
             string contentStr = "        此功能用于在合并地类图斑,根据相邻且属性相同的【地类图斑】图元,合并生成新的【地类图斑】图元,并填写【图斑面积】为合并前的【地类图斑】图元的【图斑面积】之和。";
-            Lnd.MGBaseSurvey.FrmFunIntroduce dlg = new Lnd.MGBaseSurvey.FrmFunIntroduce(titleStr, contentStr);
-            if (dlg.ShowDialog() != DialogResult.OK)
+            using (Lnd.MGBaseSurvey.FrmFunIntroduce dlg = new Lnd.MGBaseSurvey.FrmFunIntroduce(titleStr, contentStr))
             {
-                return;
+                if (dlg.ShowDialog() != DialogResult.OK)
+                {
+                    return;
+                }
             }
             System.Int32 m_intVersion = (Lnd.SurveyAlter.GApp.g_driverobj as alter.AO_Driver).go("", true);
         }

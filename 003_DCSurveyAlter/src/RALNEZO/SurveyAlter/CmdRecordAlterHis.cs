@@ -314,6 +314,18 @@ namespace RALNEZO.SurveyAlter
                                 }
                             }
                         }
+                        // The picked shapes are tested against every feature found, so they are
+                        // released only after the search.
+                        if (geomLst != null)
+                        {
+                            foreach (IGeometry o_Geom in geomLst)
+                            {
+                                if (o_Geom is GeoPolygon)
+                                {
+                                    (o_Geom as GeoPolygon).Dispose();
+                                }
+                            }
+                        }
                     }
                     tempCls.Close();
                     if (tempCls is SFeatureCls)
@@ -396,8 +408,6 @@ namespace RALNEZO.SurveyAlter
                         {
                             bRes = true;
                         }
-                        // Each tested polygon in the list is disposed after use.
-                        gp.Dispose();
                     }
                 }
                 // Stops at the first real overlap, so the remaining shapes are not tested.
@@ -494,8 +504,11 @@ namespace RALNEZO.SurveyAlter
                 }
                 geoPoly.Dots = dts;
                 selSfRs.Detach();
+                selSfRs.Dispose();
+                qryDf.Dispose();
                 return geoPoly;
             }
+            qryDf.Dispose();
             return null;
         }
         #endregion
