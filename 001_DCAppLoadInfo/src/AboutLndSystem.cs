@@ -363,6 +363,10 @@ namespace DC.AppLoadInfo
             {
                 strVersion = "";
             }
+            finally
+            {
+                manifestResourceStream.Close();
+            }
             return strVersion;
         }
 

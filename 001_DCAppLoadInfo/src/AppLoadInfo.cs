@@ -193,10 +193,10 @@ namespace DC.AppLoadInfo
             }
             if (!string.IsNullOrWhiteSpace(filePath) && File.Exists(filePath))
             {
-                // This is the project folder, the text before the last backslash. For example,
-                // "D:\a\p.mapx" gives "D:\a". A path with no backslash makes LastIndexOf return
-                // -1, and Substring then throws.
-                string path = filePath.Substring(0, filePath.LastIndexOf("\\"));
+                // This is the project folder, the text before the last backslash or slash. For
+                // example, "D:\a\p.mapx" gives "D:\a"; a bare file name lies in the current folder.
+                int iSeparator = filePath.LastIndexOfAny(new[] { '\\', '/' });
+                string path = iSeparator < 0 ? Directory.GetCurrentDirectory() : filePath.Substring(0, iSeparator);
                 string item = path + @"\History";
                 // The History subfolder is created before the history tree is pointed at it.
                 if (!Directory.Exists(item))
@@ -217,7 +217,7 @@ namespace DC.AppLoadInfo
                 string iniFileName = Path.Combine(path, "SysSet.ini");
                 if (File.Exists(iniFileName))
                 {
-                    StringBuilder iniStr = new StringBuilder();
+                    StringBuilder iniStr = new StringBuilder(0xff);
                     // 0xff, which is 255, is the buffer size passed to the native INI reader. The
                     // empty default means a missing key leaves the current subject unchanged.
                     BaseOperate.GetPrivateProfileString("Subject", "Current", "", iniStr, 0xff, iniFileName);
