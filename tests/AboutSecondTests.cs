@@ -133,7 +133,7 @@ namespace DC.Tests
             Click("Cmd_Rect_Country");
             Toolbar("清除");
             List<string> seen = RunCounty(f => { });
-            Assert.Equal("请编辑要分析的范围", seen[0]);
+            Assert.Equal(new[] { "请编辑要分析的范围", "分析失败!" }, seen);
             Assert.Empty(AnalysisFolders());
         }
 
@@ -163,6 +163,10 @@ namespace DC.Tests
             Click("Cmd_MultRect_Country");
             RunCounty(f => { f.m_strGrade = "县级"; });
             Assert.All(AnalysisFolders().OrderBy(d => d).Skip(1), d => Assert.Equal(new[] { "地块1" }, parcels(d)));
+            // Nothing drawn: the failure is shown and no result opens.
+            Click("Cmd_MultRect_Country");
+            Toolbar("清除");
+            Assert.Equal(new[] { "请编辑要分析的范围", "分析失败!" }, RunCounty(f => { }));
         }
 
         [Fact]
@@ -178,6 +182,8 @@ namespace DC.Tests
             Assert.Equal("0", Ini(folder)["FY"]);
             Assert.Equal(1, Result(folder)["地类图斑"]);
             Assert.Null(JxEditTool.BufferRegSFCls);
+            Click("Cmd_BuffRect_Country");
+            Assert.Equal(new[] { "请编辑要分析的范围", "分析失败!" }, RunCounty(f => { }));
         }
 
         [Fact]

@@ -174,31 +174,36 @@ namespace DC.AboutSecond
             System.Threading.Thread myThread = new System.Threading.Thread(new System.Threading.ParameterizedThreadStart(this.RectAnalysis));
             FormProgress frmProcess = new FormProgress("区域分析", myThread, null);
             // ThreadStatus is the status text shared with the progress form; RectAnalysis sets it
-            // to the finished text on every exit path.
+            // to the finished or failed text on every exit path.
             Environment.SetEnvironmentVariable("ThreadStatus", "正在裁剪分析...");
             frmProcess.ShowDialog();
+            // A run that stopped early or failed leaves no save path: its status is shown instead.
+            if (this.m_strMainSavePath == null)
+            {
+                XtraMessageBox.Show(Environment.GetEnvironmentVariable("ThreadStatus"));
+                return;
+            }
 
             //查看分析成果
             FormViewAnalyResult dlg = new FormViewAnalyResult(string.Format("{0}\\{1}",this.m_strMainSavePath,CSAnalysisOper.STR_MAPFILENAME));
-            // The result viewer opens even when the analysis stopped early, and then
-            // m_strMainSavePath may still hold the previous run's folder or be null.
             dlg.ShowDialog();
         }
 
         /// <summary>
         /// Worker for the single-area analysis: builds polygons from the drawing, creates a
         /// time-stamped history folder and result class, writes the settings ini, copies the drawn
-        /// features and runs the land-type statistics. Every failure jumps to L so the result class
-        /// is always closed and the status text always set.
+        /// features and runs the land-type statistics. Every failure jumps to L so the classes
+        /// are always closed and the status text always set.
         /// </summary>
         internal void RectAnalysis(object objPara)
         {
             SFeatureCls sfclsResult = null;
+            SFeatureCls sfclsTemp = null;
+            bool bDone = false;
             try
             {
                 MapControl mapCtrl = BaseGlobalOper.lndGetCurMapCtrl(this.m_app);
 
-                SFeatureCls sfclsTemp = null;
                 if (m_mode == JxEditMode.绘制线)
                 {
                     // In line mode the drawn lines are turned into polygons through topology in a
@@ -423,22 +428,32 @@ namespace DC.AboutSecond
 
 
                CSAnalysisOper.AnalysisStat(sfclsResult, mapCtrl.ActiveMap, FldListDLMC, FldListEng, this.m_strMainSavePath, nPointLenPM, nPointLenMU, nPointLenGQ, null, 1, 1,false);
+                bDone = true;
             }
             catch (Exception ex)
             {
-                // Exceptions are only logged; control then falls through to L, so the user sees
-                // the normal finish status.
+                // Exceptions are logged; control then falls through to L, which reports the failure.
                 BaseServerDebug.yDebugStrTime(ex.Message + "\r\n" + ex.StackTrace);
             }
         L:
             if (sfclsResult != null)
             {
-                // Only the result class is released here; a polygon class built from lines in line
-                // mode is not closed by this method.
                 sfclsResult.Close();
                 sfclsResult.Dispose();
             }
-            Environment.SetEnvironmentVariable("ThreadStatus", string.Format("分析完成!"));
+            // The polygon class built from lines is released too; in rectangle mode sfclsTemp is the
+            // toolbar's own class.
+            if (sfclsTemp != null && m_mode == JxEditMode.绘制线)
+            {
+                sfclsTemp.Close();
+                sfclsTemp.Dispose();
+            }
+            // A run that stopped early or failed has no result to view.
+            if (!bDone)
+            {
+                this.m_strMainSavePath = null;
+            }
+            Environment.SetEnvironmentVariable("ThreadStatus", bDone ? "分析完成!" : "分析失败!");
         }
 
         // 功能触发初始化操作：主要内容：获得当前MAP对象，并对其进行定义
@@ -592,6 +607,11 @@ namespace DC.AboutSecond
             FormProgress frmProcess = new FormProgress("区域分析", myThread, null);
             Environment.SetEnvironmentVariable("ThreadStatus", "正在裁剪分析...");
             frmProcess.ShowDialog();
+            if (this.m_strMainSavePath == null)
+            {
+                XtraMessageBox.Show(Environment.GetEnvironmentVariable("ThreadStatus"));
+                return;
+            }
 
             //查看分析成果
             FormViewAnalyResult dlg = new FormViewAnalyResult(string.Format("{0}\\{1}", this.m_strMainSavePath, CSAnalysisOper.STR_MAPFILENAME));
@@ -607,6 +627,7 @@ namespace DC.AboutSecond
         {
             SFeatureCls sfclsResult = null;
             SFeatureCls sfcls = null;
+            bool bDone = false;
 
             try
             {
@@ -857,6 +878,7 @@ namespace DC.AboutSecond
 
 
                 CSAnalysisOper.AnalysisStat_MultRect(sfclsResult, mapCtrl.ActiveMap, FldListDLMC, FldListEng, this.m_strMainSavePath, nPointLenPM, nPointLenMU, nPointLenGQ, null,false);
+                bDone = true;
             }
             catch (Exception ex)
             {
@@ -875,7 +897,11 @@ namespace DC.AboutSecond
                 sfcls.Close();
                 sfcls.Dispose();
             }
-            Environment.SetEnvironmentVariable("ThreadStatus", string.Format("分析完成!"));
+            if (!bDone)
+            {
+                this.m_strMainSavePath = null;
+            }
+            Environment.SetEnvironmentVariable("ThreadStatus", bDone ? "分析完成!" : "分析失败!");
         }
 
         // 功能触发初始化操作：主要内容：获得当前MAP对象，并对其进行定义

@@ -153,6 +153,12 @@ namespace DC.AboutSecond
             // The dialog runs modally, so ClearAll only runs after it closes; the drawing must
             // stay intact while the dialog uses it.
             ShowDialog(sfclsTemp);
+            // The polygon class built from lines is released once the dialog is done with it.
+            if (sfclsTemp != null && m_mode == JxEditMode.绘制线)
+            {
+                sfclsTemp.Close();
+                sfclsTemp.Dispose();
+            }
 
             //关闭裁剪工具条
             JxEditTool.ClearAll(false);

@@ -59,6 +59,7 @@ namespace DC.AboutSecond
             // A new modal dialog is made on each click, so no import state is kept between runs.
             FrmImportTbls dlg = new FrmImportTbls();
             dlg.ShowDialog();
+            dlg.Dispose();
         }
         #endregion
         #region IPlugin 成员

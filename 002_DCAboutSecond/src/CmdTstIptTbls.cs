@@ -59,6 +59,7 @@ namespace DC.AboutSecond
         {
             FrmTstIptTbls dlg = new FrmTstIptTbls();
             dlg.ShowDialog();
+            dlg.Dispose();
         }
         #endregion
 

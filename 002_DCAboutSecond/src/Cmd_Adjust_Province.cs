@@ -161,6 +161,12 @@ namespace DC.AboutSecond
             GetSubYear(ref dicSubYear);
           FormProvinceAnalysis frm = new FormProvinceAnalysis(pMoveCls, AnalysisType.RectAnalysis, dicSubYear, 0);
           frm.ShowDialog();
+          // The region class built from lines is released once the dialog is done with it.
+          if (pMoveCls != null && m_mode == JxEditMode.Line)
+          {
+              pMoveCls.Close();
+              pMoveCls.Dispose();
+          }
           JxEditTool.ClearAll();
         }
         #region IPlugin 成员

@@ -131,7 +131,7 @@ namespace DC.AboutSecond
             FormProgress fp = new FormProgress("区域分析", trd, null);
             // Progress and result text pass between threads through the process environment
             // variable "ThreadStatus"; RectAnalysis's finally block overwrites it with the
-            // completion message.
+            // completion or failure message.
             System.Environment.SetEnvironmentVariable("ThreadStatus", "正在裁剪分析...");
             fp.ShowDialog();
             //提示完成
@@ -146,8 +146,11 @@ namespace DC.AboutSecond
             //恢复编辑状态为“无”
             Lnd.JxEdit.JxEditTool.ClearAll();
 
-            // The result viewer opens even when the analysis was cancelled or failed early, so it
-            // may receive a path built from a null save path.
+            // A run that stopped early or failed leaves no save path and no result to view.
+            if (m_strMainSavePath == null)
+            {
+                return;
+            }
             FormViewAnalyResult resultDlg = new FormViewAnalyResult(string.Format("{0}\\{1}", m_strMainSavePath, CSAnalysisOper.STR_MAPFILENAME));
             resultDlg.ShowDialog();
         }
@@ -158,9 +161,11 @@ namespace DC.AboutSecond
         /// <param name="objPara"></param>
         internal void RectAnalysis(object objPara)
         {
-            // Declared outside the try block so the finally block can close and dispose it on
+            // Declared outside the try block so the finally block can close and dispose them on
             // every exit path.
             SFeatureCls pFtClsClipFrame = null;
+            RecordSet pRecordSet = null;
+            bool bDone = false;
             try
             {
                 MapControl pMapCtrl = BaseGlobalOper.lndGetCurMapCtrl(m_app);
@@ -285,7 +290,7 @@ namespace DC.AboutSecond
                 QueryDef pQueryDef = new QueryDef();
                 // A forward-only cursor is enough because the features are read once, in order.
                 pQueryDef.CursorType = SetCursorType.Forward;
-                RecordSet pRecordSet = pTmpCls.Select(pQueryDef);
+                pRecordSet = pTmpCls.Select(pQueryDef);
                 if (pRecordSet == null)
                 {
                     return;
@@ -304,11 +309,11 @@ namespace DC.AboutSecond
                 }
                 CSAnalysisOper.AnalysisStat(pFtClsClipFrame, pMapCtrl.ActiveMap, lstSubs, lstPtls, m_strMainSavePath, nPointLenPM, nPointLenMU, nPointLenGQ,
                      null, 1, 1, false, null);
+                bDone = true;
             }
             catch (Exception exc)
             {
-                // Exceptions are only logged; the UI sees the finally block's "analysis complete"
-                // status either way.
+                // Exceptions are logged; the finally block reports the failure.
                 Lnd.ServerDebugOper.BaseServerDebug.yDebugStrTime(exc.Message + "\r\n" + exc.StackTrace);
             }
             finally
@@ -318,7 +323,15 @@ namespace DC.AboutSecond
                     pFtClsClipFrame.Close();
                     pFtClsClipFrame.Dispose();
                 }
-                System.Environment.SetEnvironmentVariable("ThreadStatus", string.Format("分析完成!"));
+                if (pRecordSet != null)
+                {
+                    pRecordSet.Dispose();
+                }
+                if (!bDone)
+                {
+                    m_strMainSavePath = null;
+                }
+                System.Environment.SetEnvironmentVariable("ThreadStatus", bDone ? "分析完成!" : "分析失败!");
             }
         }
 

@@ -102,6 +102,12 @@ namespace DC.AboutSecond
             // Both drawn regions and converted lines are analysed as AnalysisType.BUFF.
             FormProvinceAnalysis dlg = new FormProvinceAnalysis(resSFCls, AnalysisType.BUFF);
             dlg.ShowDialog();
+            // The polygon class built from lines is released once the dialog is done with it.
+            if (resSFCls != null && m_mode == JxEditMode.Line)
+            {
+                resSFCls.Close();
+                resSFCls.Dispose();
+            }
             // Drawn geometry is cleared only after the dialog closes, since the dialog reads the
             // drawn class.
             JxEditTool.ClearAll();

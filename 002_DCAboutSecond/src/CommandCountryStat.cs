@@ -263,9 +263,9 @@ namespace DC.AboutSecond
                 FormProgress frm = new FormProgress("数据汇总", trd, lstStatPara, false);
                 frm.ShowDialog();
                 //释放统计库连接
-                if (pStatPara != null)
+                foreach (CountyStatPara pCountyStatPara in lstStatPara)
                 {
-                    pStatPara.CloseConnections();
+                    pCountyStatPara.statPara.CloseConnections();
                 }
                 string strInf = "";
                 // Shows whatever status the worker left; if it stopped early this is still "正在汇总".
