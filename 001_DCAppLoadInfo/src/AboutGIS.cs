@@ -228,7 +228,7 @@ namespace DC.AppLoadInfo
 			// 
 			resources.ApplyResources(this.systemInfoBtn, "systemInfoBtn");
 			this.systemInfoBtn.Name = "systemInfoBtn";
-			this.systemInfoBtn.Click += new System.EventHandler(this.simpleButton2_Click);
+			this.systemInfoBtn.Click += new System.EventHandler(this.systemInfoBtn_Click);
 			// 
 			// buildLabel
 			// 
@@ -295,16 +295,16 @@ namespace DC.AppLoadInfo
                 this.simpleButton_UnbindAuth.Visible = true;
             } 
 
-            AountSysPara();
+            AboutSysPara();
 
             Assembly entryAssembly = Assembly.GetEntryAssembly();
             // Version and build date come from the assembly that holds CheckMoudle, not from the
             // entry assembly. The version label is replaced only when the major part is at least
             // 10; otherwise the resource text stays.
-            FileVersionInfo avery = FileVersionInfo.GetVersionInfo(typeof(CheckMoudle).Assembly.Location);
-			if(avery.FileMajorPart >= 10)
+            FileVersionInfo versionInfo = FileVersionInfo.GetVersionInfo(typeof(CheckMoudle).Assembly.Location);
+			if(versionInfo.FileMajorPart >= 10)
 			{
-				versionLabel.Text = Properties.Resources.String_Version + ":" + avery.FileVersion.ToString();
+				versionLabel.Text = Properties.Resources.String_Version + ":" + versionInfo.FileVersion.ToString();
 			}
             FileInfo moduleFile = new FileInfo(typeof(CheckMoudle).Assembly.Location);
             if (moduleFile != null)
@@ -512,15 +512,15 @@ namespace DC.AppLoadInfo
 			}
             // Reads version and build for each plugin assembly; the results are not stored
             // anywhere.
-            foreach (string txtfile in _app.PluginContainer.AssemblyArray)
+            foreach (string assemblyFile in _app.PluginContainer.AssemblyArray)
             {
-                AssemblyName DictFunAssemblyname = AssemblyName.GetAssemblyName(txtfile);
-                FileVersionInfo v1 = FileVersionInfo.GetVersionInfo(txtfile);
-                FileInfo v2 = new FileInfo(txtfile);
-                if (v2 != null && v1 != null)
+                AssemblyName assemblyName = AssemblyName.GetAssemblyName(assemblyFile);
+                FileVersionInfo fileVersion = FileVersionInfo.GetVersionInfo(assemblyFile);
+                FileInfo fileInfo = new FileInfo(assemblyFile);
+                if (fileInfo != null && fileVersion != null)
                 {
-                    string versionstr = Properties.Resources.String_Version + ":" + v1.FileVersion.ToString();
-                    string buildstr = "Build " + string.Format("{0:D4}{1:D2}{2:D2}", v2.LastWriteTime.Year, v2.LastWriteTime.Month, v2.LastWriteTime.Day);
+                    string versionstr = Properties.Resources.String_Version + ":" + fileVersion.FileVersion.ToString();
+                    string buildstr = "Build " + string.Format("{0:D4}{1:D2}{2:D2}", fileInfo.LastWriteTime.Year, fileInfo.LastWriteTime.Month, fileInfo.LastWriteTime.Day);
                 }
             }
            
@@ -530,7 +530,7 @@ namespace DC.AppLoadInfo
 		/// <summary>
 		/// 获取系统参数配置
 		/// </summary>
-		private void AountSysPara()
+		private void AboutSysPara()
 		{
 
 			// A missing configuration file leaves every designer text unchanged. A malformed file
@@ -610,7 +610,7 @@ namespace DC.AppLoadInfo
 		/// Opens System Information. The path is taken from MSINFO\PATH, or else from the Shared
 		/// Tools Location value. Any failure, including an empty path, is swallowed.
 		/// </summary>
-		private void simpleButton2_Click(object sender, System.EventArgs e)
+		private void systemInfoBtn_Click(object sender, System.EventArgs e)
 		{
 			try
 			{
@@ -705,7 +705,7 @@ namespace DC.AppLoadInfo
 			finally
 			{
 				if (md5 != null)
-					((IDisposable)md5).Dispose();
+					md5.Dispose();
 			}
 
 			return encryptStr;
@@ -724,7 +724,7 @@ namespace DC.AppLoadInfo
 				if (hasArrived)
 				{
                     IntPtr hdc = GetWindowDC(m.HWnd);	
-					Graphics g = Graphics.FromHdc((IntPtr)hdc);
+					Graphics g = Graphics.FromHdc(hdc);
                     // The band covers the caption from x=115 to 95 pixels short of the right edge.
                     Rectangle title = new Rectangle(115,0,this.Width - 210,SystemInformation.CaptionHeight+7);
 					SolidBrush sbRed = new SolidBrush(Color.Red);
@@ -853,12 +853,12 @@ namespace DC.AppLoadInfo
 		{
 			if(fullName!=null)
 			{
-                foreach (string txtfile in _app.PluginContainer.AssemblyArray)
+                foreach (string assemblyFile in _app.PluginContainer.AssemblyArray)
                 {
-                    AssemblyName DictFunAssemblyname = AssemblyName.GetAssemblyName(txtfile);
+                    AssemblyName assemblyName = AssemblyName.GetAssemblyName(assemblyFile);
                     // Assembly.Load loads each plugin into the current domain while it is being
                     // searched.
-                    Assembly assembly = Assembly.Load(DictFunAssemblyname);
+                    Assembly assembly = Assembly.Load(assemblyName);
                     fullName = fullName.Split(',')[0];
                     if (assembly.FullName.StartsWith(fullName))
                     {

@@ -175,20 +175,20 @@ namespace DC.AppLoadInfo
         {
             string path = @"SOFTWARE\Microsoft\Shared Tools\MSINFO";
             string name = @"PATH";
-            string text2 = @"SOFTWARE\Microsoft\Shared Tools Location";
-            string str3 = @"MSINFO";
+            string locationPath = @"SOFTWARE\Microsoft\Shared Tools Location";
+            string locationName = @"MSINFO";
             try
             {
                 string fileName = null;
                 RegistryKey key = Registry.LocalMachine;
-                RegistryKey key2 = key.OpenSubKey(path);
-                if (key2 == null)
+                RegistryKey msinfoKey = key.OpenSubKey(path);
+                if (msinfoKey == null)
                 {
-                    fileName = key.OpenSubKey(text2).GetValue(str3).ToString();
+                    fileName = key.OpenSubKey(locationPath).GetValue(locationName).ToString();
                 }
                 else
                 {
-                    fileName = key2.GetValue(name).ToString();
+                    fileName = msinfoKey.GetValue(name).ToString();
                 }
                 Process process = new Process();
                 process.StartInfo.FileName = fileName;

@@ -114,23 +114,23 @@ namespace DC.AppLoadInfo
             this.m_app.PluginContainer.DockWindows.TryGetValue("MapGIS.WorkSpace.Plugin.DwWorkSpace", out window);
             if (window != null)
             {
-                WorkSpaceTree childHWND = window.ChildHWND as WorkSpaceTree;
-                if (childHWND != null)
+                WorkSpaceTree workSpaceTree = window.ChildHWND as WorkSpaceTree;
+                if (workSpaceTree != null)
                 {
                     // The workspace tree's right-click is hooked here because the dock window only
                     // exists after loading. The context menu is then filtered per layer on each
                     // click.
-                    childHWND.ItemMouseClick += new EventHandler<WorkSpaceTree.MouseItemEventArgs>(this.WorkSpacePanel_ItemMouseClick);
+                    workSpaceTree.ItemMouseClick += new EventHandler<WorkSpaceTree.MouseItemEventArgs>(this.WorkSpacePanel_ItemMouseClick);
                 }
             }
             string frameIniPath = BaseOperate.GetFrameIniPath();
             frameIniPath = Path.Combine(frameIniPath, "SysSet.ini");
-            IniOper oper = new IniOper(frameIniPath);
+            IniOper iniOper = new IniOper(frameIniPath);
             // The key value is matched exactly against "true". Any other value, including an empty
             // or missing one, hides the init-and-upload command. Otherwise the upload plugin is
             // hidden, so exactly one of the two commands is ever shown.
-            string str2 = oper.IniReadValue("三调管理", "成果目录");
-            if (str2.Equals("true"))
+            string strAchievementCatalogue = iniOper.IniReadValue("三调管理", "成果目录");
+            if (strAchievementCatalogue.Equals("true"))
             {
                 this.m_app.PluginContainer.PluginVisible("DC.LndMap.cmdUploadPlugin", false);
             }
@@ -159,17 +159,17 @@ namespace DC.AppLoadInfo
             this.m_app.PluginContainer.DockWindows.TryGetValue("MapGIS.WorkSpace.Plugin.DwWorkSpace", out window);
             if (window != null)
             {
-                WorkSpaceTree childHWND = window.ChildHWND as WorkSpaceTree;
-                if (childHWND != null)
+                WorkSpaceTree workSpaceTree = window.ChildHWND as WorkSpaceTree;
+                if (workSpaceTree != null)
                 {
-                    childHWND.ItemMouseClick += new EventHandler<WorkSpaceTree.MouseItemEventArgs>(this.WorkSpacePanel_ItemMouseClick);
+                    workSpaceTree.ItemMouseClick += new EventHandler<WorkSpaceTree.MouseItemEventArgs>(this.WorkSpacePanel_ItemMouseClick);
                 }
             }
             string frameIniPath = BaseOperate.GetFrameIniPath();
             frameIniPath = Path.Combine(frameIniPath, "SysSet.ini");
-            IniOper oper = new IniOper(frameIniPath);
-            string str2 = oper.IniReadValue("三调管理", "成果目录");
-            if (str2.Equals("true"))
+            IniOper iniOper = new IniOper(frameIniPath);
+            string strAchievementCatalogue = iniOper.IniReadValue("三调管理", "成果目录");
+            if (strAchievementCatalogue.Equals("true"))
             {
                 this.m_app.PluginContainer.PluginVisible("DC.LndMap.cmdUploadPlugin", false);
             }
@@ -197,11 +197,11 @@ namespace DC.AppLoadInfo
                 // example, "D:\a\p.mapx" gives "D:\a"; a bare file name lies in the current folder.
                 int iSeparator = filePath.LastIndexOfAny(new[] { '\\', '/' });
                 string path = iSeparator < 0 ? Directory.GetCurrentDirectory() : filePath.Substring(0, iSeparator);
-                string item = path + @"\History";
+                string historyDir = path + @"\History";
                 // The History subfolder is created before the history tree is pointed at it.
-                if (!Directory.Exists(item))
+                if (!Directory.Exists(historyDir))
                 {
-                    Directory.CreateDirectory(item);
+                    Directory.CreateDirectory(historyDir);
                 }
                 // The connection string is set to the project folder before RegionTool is created
                 // and before the trees are refreshed, so they read from the new project.
@@ -210,7 +210,7 @@ namespace DC.AppLoadInfo
                 // The region and map-sheet trees are refreshed only when the history tree exists.
                 if (LndFrame.HistoryTree != null)
                 {
-                    LndFrame.HistoryTree.ResetUserDir(item);
+                    LndFrame.HistoryTree.ResetUserDir(historyDir);
                     LndFrame.LndRegionTool.RefreshRegionTree();
                     LndFrame.LndMapSheetTool.RefreshMapSheeTree();
                 }
@@ -236,37 +236,36 @@ namespace DC.AppLoadInfo
         /// </summary>
         private void HideFunction()
         {
-            string curLoginUser = User.GetCurLoginUser();
             if (this.m_bAdminUser || !BaseOperate.ShowLoginForm)
             {
-                foreach (string str2 in this.m_listAllFun)
+                foreach (string pluginName in this.m_listAllFun)
                 {
                     IDockWindow window = null;
                     // Only dock windows are shown and activated in this branch. Other plugin kinds
                     // in the list keep their current visibility.
-                    this.m_app.PluginContainer.DockWindows.TryGetValue(str2, out window);
+                    this.m_app.PluginContainer.DockWindows.TryGetValue(pluginName, out window);
                     if (window != null)
                     {
-                        this.m_app.PluginContainer.PluginVisible(str2, true);
+                        this.m_app.PluginContainer.PluginVisible(pluginName, true);
                         this.m_app.PluginContainer.ActiveDockWindow(window);
                     }
                 }
             }
             else
             {
-                foreach (string str2 in this.m_listAllFun)
+                foreach (string pluginName in this.m_listAllFun)
                 {
                     IDockWindow window = null;
                     IContentsView view = null;
-                    this.m_app.PluginContainer.DockWindows.TryGetValue(str2, out window);
-                    this.m_app.PluginContainer.ContentsViews.TryGetValue(str2, out view);
+                    this.m_app.PluginContainer.DockWindows.TryGetValue(pluginName, out window);
+                    this.m_app.PluginContainer.ContentsViews.TryGetValue(pluginName, out view);
                     // A permitted function is made visible only when it is a dock window.
                     // Permitted commands and views are left as they are.
-                    if (this.m_listFun.Contains(str2))
+                    if (this.m_listFun.Contains(pluginName))
                     {
                         if (window != null)
                         {
-                            this.m_app.PluginContainer.PluginVisible(str2, true);
+                            this.m_app.PluginContainer.PluginVisible(pluginName, true);
                             this.m_app.PluginContainer.ActiveDockWindow(window);
                         }
                         continue;
@@ -274,7 +273,7 @@ namespace DC.AppLoadInfo
                     // A function that is not permitted is hidden first. Then its dock window is
                     // destroyed, or else its contents view is closed. A plugin that is neither is
                     // only hidden.
-                    this.m_app.PluginContainer.PluginVisible(str2, false);
+                    this.m_app.PluginContainer.PluginVisible(pluginName, false);
                     if (window == null)
                     {
                         if (view != null)
@@ -302,12 +301,12 @@ namespace DC.AppLoadInfo
                 {
                     if (item is ISubItem)
                     {
-                        ISubItem item2 = item as ISubItem;
-                        if ((item2 != null) && (item2.Items != null))
+                        ISubItem subItem = item as ISubItem;
+                        if ((subItem != null) && (subItem.Items != null))
                         {
-                            foreach (IMenuItem item3 in item2.Items)
+                            foreach (IMenuItem childItem in subItem.Items)
                             {
-                                this.SetMenuItemVisible(item3, workSpaceEngine);
+                                this.SetMenuItemVisible(childItem, workSpaceEngine);
                             }
                         }
                     }
@@ -415,21 +414,21 @@ namespace DC.AppLoadInfo
                 }
                 else if (this.m_app.args[0].CompareTo("GisDataTool") == 0)
                 {
-                    string str3 = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), @"GisDataTool.exe");
-                    Assembly eAssembly = Assembly.UnsafeLoadFrom(str3);
-                    if (eAssembly != null)
+                    string assemblyFile = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), @"GisDataTool.exe");
+                    Assembly assembly = Assembly.UnsafeLoadFrom(assemblyFile);
+                    if (assembly != null)
                     {
-                        Type[] eTypes = eAssembly.GetTypes();
-                        foreach (Type eType in eTypes)
+                        Type[] types = assembly.GetTypes();
+                        foreach (Type type in types)
                         {
-                            if (eType.Name == "FormSelectGuide")
+                            if (type.Name == "FormSelectGuide")
                             {
                                 try
                                 {
-                                    Form eForm = (Form)Activator.CreateInstance(eType);
-                                    if (eForm != null)
+                                    Form form = (Form)Activator.CreateInstance(type);
+                                    if (form != null)
                                     {
-                                        eForm.ShowDialog();
+                                        form.ShowDialog();
                                     }
                                 }
                                 catch (Exception exception)
@@ -469,21 +468,21 @@ namespace DC.AppLoadInfo
                 }
                 else if (this.m_app.args[0].CompareTo("DataConvert") == 0)
                 {
-                    string str5 = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), @"DataConvert.exe");
-                    Assembly fAssembly = Assembly.UnsafeLoadFrom(str5);
-                    if (fAssembly != null)
+                    string assemblyFile = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), @"DataConvert.exe");
+                    Assembly assembly = Assembly.UnsafeLoadFrom(assemblyFile);
+                    if (assembly != null)
                     {
-                        Type[] fTypes = fAssembly.GetTypes();
-                        foreach (Type fType in fTypes)
+                        Type[] types = assembly.GetTypes();
+                        foreach (Type type in types)
                         {
-                            if (fType.Name == "DataConvertProfession")
+                            if (type.Name == "DataConvertProfession")
                             {
                                 try
                                 {
-                                    Form fForm = (Form)Activator.CreateInstance(fType);
-                                    if (fForm != null)
+                                    Form form = (Form)Activator.CreateInstance(type);
+                                    if (form != null)
                                     {
-                                        fForm.ShowDialog();
+                                        form.ShowDialog();
                                     }
                                 }
                                 catch (Exception exception)
@@ -496,21 +495,21 @@ namespace DC.AppLoadInfo
                 }
                 else if (this.m_app.args[0].CompareTo("ChkDFTool") == 0)
                 {
-                    string str6 = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), @"ChkDFTool.exe");
-                    Assembly gAssembly = Assembly.UnsafeLoadFrom(str6);
-                    if (gAssembly != null)
+                    string assemblyFile = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), @"ChkDFTool.exe");
+                    Assembly assembly = Assembly.UnsafeLoadFrom(assemblyFile);
+                    if (assembly != null)
                     {
-                        Type[] gTypes = gAssembly.GetTypes();
-                        foreach (Type gType in gTypes)
+                        Type[] types = assembly.GetTypes();
+                        foreach (Type type in types)
                         {
-                            if (gType.Name == "FormChKDFTool")
+                            if (type.Name == "FormChKDFTool")
                             {
                                 try
                                 {
-                                    Form gForm = (Form)Activator.CreateInstance(gType);
-                                    if (gForm != null)
+                                    Form form = (Form)Activator.CreateInstance(type);
+                                    if (form != null)
                                     {
-                                        gForm.ShowDialog();
+                                        form.ShowDialog();
                                     }
                                 }
                                 catch (Exception exception)
@@ -523,21 +522,21 @@ namespace DC.AppLoadInfo
                 }
                 else if (this.m_app.args[0].CompareTo("HdfImgCvtTool") == 0)
                 {
-                    string str7 = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), @"HdfImgCvtTool.exe");
-                    Assembly hAssembly = Assembly.UnsafeLoadFrom(str7);
-                    if (hAssembly != null)
+                    string assemblyFile = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), @"HdfImgCvtTool.exe");
+                    Assembly assembly = Assembly.UnsafeLoadFrom(assemblyFile);
+                    if (assembly != null)
                     {
-                        Type[] hTypes = hAssembly.GetTypes();
-                        foreach (Type hType in hTypes)
+                        Type[] types = assembly.GetTypes();
+                        foreach (Type type in types)
                         {
-                            if (hType.Name == "FormTileImgCvtTool")
+                            if (type.Name == "FormTileImgCvtTool")
                             {
                                 try
                                 {
-                                    Form hForm = (Form)Activator.CreateInstance(hType);
-                                    if (hForm != null)
+                                    Form form = (Form)Activator.CreateInstance(type);
+                                    if (form != null)
                                     {
-                                        hForm.ShowDialog();
+                                        form.ShowDialog();
                                     }
                                 }
                                 catch (Exception exception)
@@ -550,21 +549,21 @@ namespace DC.AppLoadInfo
                 }
                 else if (this.m_app.args[0].CompareTo("DcService") == 0)
                 {
-                    string str8 = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), @"DcService.exe");
-                    Assembly jAssembly = Assembly.UnsafeLoadFrom(str8);
-                    if (jAssembly != null)
+                    string assemblyFile = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), @"DcService.exe");
+                    Assembly assembly = Assembly.UnsafeLoadFrom(assemblyFile);
+                    if (assembly != null)
                     {
-                        Type[] jTypes = jAssembly.GetTypes();
-                        foreach (Type jType in jTypes)
+                        Type[] types = assembly.GetTypes();
+                        foreach (Type type in types)
                         {
-                            if (jType.Name == "FormDcService")
+                            if (type.Name == "FormDcService")
                             {
                                 try
                                 {
-                                    Form jForm = (Form)Activator.CreateInstance(jType);
-                                    if (jForm != null)
+                                    Form form = (Form)Activator.CreateInstance(type);
+                                    if (form != null)
                                     {
-                                        jForm.ShowDialog();
+                                        form.ShowDialog();
                                     }
                                 }
                                 catch (Exception exception)
@@ -579,31 +578,30 @@ namespace DC.AppLoadInfo
                 {
                     // The upload, attachment and log tools first show the login form from
                     // Lnd.Login.dll. The follow-up form opens only when that login returns OK.
-                    string str9 = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), @"Lnd.Login.dll");
-                    Assembly kAssembly = Assembly.UnsafeLoadFrom(str9);
-                    if (kAssembly != null)
+                    string loginFile = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), @"Lnd.Login.dll");
+                    Assembly loginAssembly = Assembly.UnsafeLoadFrom(loginFile);
+                    if (loginAssembly != null)
                     {
-                        Type[] kTypes = kAssembly.GetTypes();
-                        foreach (Type kType in kTypes)
+                        Type[] loginTypes = loginAssembly.GetTypes();
+                        foreach (Type loginType in loginTypes)
                         {
-                            if (kType.Name == "FormDcLogin")
+                            if (loginType.Name == "FormDcLogin")
                             {
                                 try
                                 {
-                                    MethodInfo info = kType.GetMethod("FormDcLogin");
                                     try
                                     {
-                                        Form kForm = (Form)Activator.CreateInstance(kType);
-                                        if ((kForm != null) && (kForm.ShowDialog() == DialogResult.OK))
+                                        Form loginForm = (Form)Activator.CreateInstance(loginType);
+                                        if ((loginForm != null) && (loginForm.ShowDialog() == DialogResult.OK))
                                         {
-                                            string str10 = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), @"Lnd.DcMainUI.dll");
-                                            Assembly lAssembly = Assembly.UnsafeLoadFrom(str10);
-                                            if (lAssembly != null)
+                                            string assemblyFile = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), @"Lnd.DcMainUI.dll");
+                                            Assembly assembly = Assembly.UnsafeLoadFrom(assemblyFile);
+                                            if (assembly != null)
                                             {
-                                                Type[] lTypes = lAssembly.GetTypes();
-                                                foreach (Type lType in lTypes)
+                                                Type[] types = assembly.GetTypes();
+                                                foreach (Type type in types)
                                                 {
-                                                    if (lType.Name == "DataUpLoadForm")
+                                                    if (type.Name == "DataUpLoadForm")
                                                     {
                                                         try
                                                         {
@@ -611,10 +609,10 @@ namespace DC.AppLoadInfo
                                                             // argument, false. A matching constructor must
                                                             // exist, otherwise the error is shown as a message
                                                             // box.
-                                                            Form lForm = (Form)Activator.CreateInstance(lType, new object[] { false });
-                                                            if (lForm != null)
+                                                            Form form = (Form)Activator.CreateInstance(type, new object[] { false });
+                                                            if (form != null)
                                                             {
-                                                                lForm.ShowDialog();
+                                                                form.ShowDialog();
                                                             }
                                                         }
                                                         catch (Exception exception)
@@ -640,38 +638,37 @@ namespace DC.AppLoadInfo
                 }
                 else if (this.m_app.args[0].CompareTo("DCMountAccessory") == 0)
                 {
-                    string str11 = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), @"Lnd.Login.dll");
-                    Assembly mAssembly = Assembly.UnsafeLoadFrom(str11);
-                    if (mAssembly != null)
+                    string loginFile = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), @"Lnd.Login.dll");
+                    Assembly loginAssembly = Assembly.UnsafeLoadFrom(loginFile);
+                    if (loginAssembly != null)
                     {
-                        Type[] mTypes = mAssembly.GetTypes();
-                        foreach (Type mType in mTypes)
+                        Type[] loginTypes = loginAssembly.GetTypes();
+                        foreach (Type loginType in loginTypes)
                         {
-                            if (mType.Name == "FormDcLogin")
+                            if (loginType.Name == "FormDcLogin")
                             {
                                 try
                                 {
-                                    MethodInfo info2 = mType.GetMethod("FormDcLogin");
                                     try
                                     {
-                                        Form mForm = (Form)Activator.CreateInstance(mType);
-                                        if ((mForm != null) && (mForm.ShowDialog() == DialogResult.OK))
+                                        Form loginForm = (Form)Activator.CreateInstance(loginType);
+                                        if ((loginForm != null) && (loginForm.ShowDialog() == DialogResult.OK))
                                         {
-                                            string str12 = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), @"Lnd.DcMainUI.dll");
-                                            Assembly nAssembly = Assembly.UnsafeLoadFrom(str12);
-                                            if (nAssembly != null)
+                                            string assemblyFile = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), @"Lnd.DcMainUI.dll");
+                                            Assembly assembly = Assembly.UnsafeLoadFrom(assemblyFile);
+                                            if (assembly != null)
                                             {
-                                                Type[] nTypes = nAssembly.GetTypes();
-                                                foreach (Type nType in nTypes)
+                                                Type[] types = assembly.GetTypes();
+                                                foreach (Type type in types)
                                                 {
-                                                    if (nType.Name == "FormMountAccessory")
+                                                    if (type.Name == "FormMountAccessory")
                                                     {
                                                         try
                                                         {
-                                                            Form nForm = (Form)Activator.CreateInstance(nType);
-                                                            if (nForm != null)
+                                                            Form form = (Form)Activator.CreateInstance(type);
+                                                            if (form != null)
                                                             {
-                                                                nForm.ShowDialog();
+                                                                form.ShowDialog();
                                                             }
                                                         }
                                                         catch (Exception exception)
@@ -697,38 +694,37 @@ namespace DC.AppLoadInfo
                 }
                 else if (m_app.args[0].CompareTo("DcLogManage") == 0)
                 {
-                    string str13 = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), @"Lnd.Login.dll");
-                    Assembly oAssembly = Assembly.UnsafeLoadFrom(str13);
-                    if (oAssembly != null)
+                    string loginFile = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), @"Lnd.Login.dll");
+                    Assembly loginAssembly = Assembly.UnsafeLoadFrom(loginFile);
+                    if (loginAssembly != null)
                     {
-                        Type[] oTypes = oAssembly.GetTypes();
-                        foreach (Type oType in oTypes)
+                        Type[] loginTypes = loginAssembly.GetTypes();
+                        foreach (Type loginType in loginTypes)
                         {
-                            if (oType.Name == "FormDcLogin")
+                            if (loginType.Name == "FormDcLogin")
                             {
                                 try
                                 {
-                                    MethodInfo info3 = oType.GetMethod("FormDcLogin");
                                     try
                                     {
-                                        Form oForm = (Form)Activator.CreateInstance(oType);
-                                        if ((oForm != null) && (oForm.ShowDialog() == DialogResult.OK))
+                                        Form loginForm = (Form)Activator.CreateInstance(loginType);
+                                        if ((loginForm != null) && (loginForm.ShowDialog() == DialogResult.OK))
                                         {
-                                            string str14 = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), @"Lnd.BaseOper.dll");
-                                            Assembly pAssembly = Assembly.UnsafeLoadFrom(str14);
-                                            if (pAssembly != null)
+                                            string assemblyFile = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), @"Lnd.BaseOper.dll");
+                                            Assembly assembly = Assembly.UnsafeLoadFrom(assemblyFile);
+                                            if (assembly != null)
                                             {
-                                                Type[] pTypes = pAssembly.GetTypes();
-                                                foreach (Type pType in pTypes)
+                                                Type[] types = assembly.GetTypes();
+                                                foreach (Type type in types)
                                                 {
-                                                    if (pType.Name == "FormLogManage")
+                                                    if (type.Name == "FormLogManage")
                                                     {
                                                         try
                                                         {
-                                                            Form pForm = (Form)Activator.CreateInstance(pType);
-                                                            if (pForm != null)
+                                                            Form form = (Form)Activator.CreateInstance(type);
+                                                            if (form != null)
                                                             {
-                                                                pForm.ShowDialog();
+                                                                form.ShowDialog();
                                                             }
                                                         }
                                                         catch (Exception exception)
@@ -754,24 +750,23 @@ namespace DC.AppLoadInfo
                 }
                 else if (m_app.args[0].CompareTo("DcDataBacAndRed") == 0)
                 {
-                    string str15 = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), @"Lnd.DataManage.dll");
-                    Assembly qAssembly = Assembly.UnsafeLoadFrom(str15);
-                    if (qAssembly != null)
+                    string assemblyFile = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), @"Lnd.DataManage.dll");
+                    Assembly assembly = Assembly.UnsafeLoadFrom(assemblyFile);
+                    if (assembly != null)
                     {
-                        Type[] qTypes = qAssembly.GetTypes();
-                        foreach (Type qType in qTypes)
+                        Type[] types = assembly.GetTypes();
+                        foreach (Type type in types)
                         {
-                            if (qType.Name == "FormDataBacAndRed")
+                            if (type.Name == "FormDataBacAndRed")
                             {
                                 try
                                 {
-                                    MethodInfo info4 = qType.GetMethod("FormDataBacAndRed");
                                     try
                                     {
-                                        Form qForm = (Form)Activator.CreateInstance(qType);
-                                        if (qForm != null)
+                                        Form form = (Form)Activator.CreateInstance(type);
+                                        if (form != null)
                                         {
-                                            qForm.ShowDialog();
+                                            form.ShowDialog();
                                         }
                                     }
                                     catch (Exception exception)
@@ -828,16 +823,16 @@ namespace DC.AppLoadInfo
             DataRow[] dataRow = functions.GetDataRow(string.Format("{0} = '{1}'", "插件名称", applicationName), false);
             if (dataRow != null)
             {
-                string str18 = dataRow[0]["类型"].ToString();
+                string strType = dataRow[0]["类型"].ToString();
                 // The type value is inserted without quotes, so it is compared as a number or an
                 // expression rather than as text.
-                DataRow[] rowArray2 = functions.GetDataRow(string.Format("{0} = {1}", "类型", str18), false);
-                if (rowArray2 != null)
+                DataRow[] typeRows = functions.GetDataRow(string.Format("{0} = {1}", "类型", strType), false);
+                if (typeRows != null)
                 {
-                    foreach (DataRow row in rowArray2)
+                    foreach (DataRow row in typeRows)
                     {
-                        string str19 = row["插件名称"].ToString();
-                        this.m_listAllFun.Add(str19);
+                        string pluginName = row["插件名称"].ToString();
+                        this.m_listAllFun.Add(pluginName);
                     }
                 }
             }
@@ -908,7 +903,7 @@ namespace DC.AppLoadInfo
 
         private void WorkSpacePanel_ItemMouseClick(object sender, WorkSpaceTree.MouseItemEventArgs e)
         {
-            // Only a right-click on a focused vector layer filters the menu. For any other item
+            // Only a right-click on a focused vector layer filters the menu. For any other layer
             // the menu is left unchanged.
             if ((e.Button == MouseButtons.Right) && (this.menuItenConfig != null))
             {
@@ -916,11 +911,11 @@ namespace DC.AppLoadInfo
                 WorkSpaceTree.ItemEventArgs focusItem = tree.GetFocusItem();
                 if (((focusItem != null) && (focusItem.Item != null)) && (focusItem.Item is VectorLayer))
                 {
-                    MapLayer item = focusItem.Item as MapLayer;
+                    MapLayer layer = focusItem.Item as MapLayer;
                     GeomType geometryType = GeomType.Unknown;
-                    if (item != null)
+                    if (layer != null)
                     {
-                        geometryType = item.GeometryType;
+                        geometryType = layer.GeometryType;
                     }
                     this.InitWorkSpaceMenuItems(geometryType);
                 }

@@ -42,11 +42,11 @@ namespace DC.AppLoadInfo
             // Decrypts to the plain file, deserializes it, then deletes it. Null is returned when
             // the result is not a VersionInfo.
             FileSecretHelper.DecryptFile(strFilePath, strSecretPath);
-            object obj2 = SerializeOper.DeSerialize(typeof(VersionInfo), strSecretPath, 0);
+            object result = SerializeOper.DeSerialize(typeof(VersionInfo), strSecretPath, 0);
             File.Delete(strSecretPath);
-            if (obj2 is VersionInfo)
+            if (result is VersionInfo)
             {
-                return (obj2 as VersionInfo);
+                return (result as VersionInfo);
             }
             return null;
         }
