@@ -633,7 +633,6 @@ namespace DC.AboutSecond
             {
                 MapControl mapCtrl = BaseGlobalOper.lndGetCurMapCtrl(this.m_app);
 
-                SFeatureCls sfclsTemp = null;
                 if (m_mode == JxEditMode.绘制线)
                 {
                     SFeatureCls sfclsLin = JxEditTool.LinSFCls;

@@ -87,7 +87,7 @@ namespace DC.AboutSecond
 
         private void StatCity(CountyStatPara countyStatPara)
         {
-            string strTmp1 = "";         //表名
+            string strAllTbl = "";         //表名
             string strExecSql = "";      //执行语句
             string strTablePrefix = "";  //前缀
             string strTablePM = "";      //平面库表名
@@ -103,16 +103,16 @@ namespace DC.AboutSecond
             //遍历需要查询的表，汇总到指定的表中            
             for (int i = 0, count = lstTbl.Count; i < count; i++)
             {
-                strTmp1 = "ALL" + lstTbl[i];//ALLDLTB
+                strAllTbl = "ALL" + lstTbl[i];//ALLDLTB
                 strTablePM = strTablePrefix + lstTbl[i];//ZKC2015TX_ZP1660216
                 sql = CommApi.ReadStatSql(countyStatPara.statPara.StrMainPath,
-                    countyStatPara.statPara.StrSubject, strTmp1, countyStatPara.statPara.StatDbType, "_secondfun_");
+                    countyStatPara.statPara.StrSubject, strAllTbl, countyStatPara.statPara.StatDbType, "_secondfun_");
 
                 // A table with no stored city-level statement is logged and skipped. The remaining
                 // tables are still summed.
                 if (string.IsNullOrWhiteSpace(sql))
                 {
-                    BaseServerDebug.yDebugStrTime(string.Format("没有找到表{0}的省市级汇总语句",strTmp1));
+                    BaseServerDebug.yDebugStrTime(string.Format("没有找到表{0}的省市级汇总语句",strAllTbl));
                     continue;
                 }
 
@@ -216,9 +216,9 @@ namespace DC.AboutSecond
                     lstTempLays = new List<string>();
                     ht = new Hashtable();
                     para = new StatPara();
-                    para.LPointLenMU = (long)frm.m_shPointLenAcre;
-                    para.LPointLenPM = (long)frm.m_shPointLenCentiare;
-                    para.LPointLenGQ = (long)frm.m_shPointLenHektare;
+                    para.LPointLenMU = frm.m_shPointLenAcre;
+                    para.LPointLenPM = frm.m_shPointLenCentiare;
+                    para.LPointLenGQ = frm.m_shPointLenHektare;
                     para.StrSubject = Subject1;
                     // Only the first selected year and the first city code and name are used.
                     // These arrays must hold at least one item.
@@ -263,11 +263,11 @@ namespace DC.AboutSecond
                 //显示
                 FormProgress frmPrg = new FormProgress("数据汇总", t, lstCountyPara);
                 frmPrg.ShowDialog();
-                string rupt = "";
+                string strInfo = "";
                 // Read after the progress dialog closes. The value shows completion only if
                 // StatOperation reached its last line.
-                rupt = Environment.GetEnvironmentVariable("ThreadStatus");
-                XtraMessageBox.Show(string.Format("{0}", rupt));
+                strInfo = Environment.GetEnvironmentVariable("ThreadStatus");
+                XtraMessageBox.Show(string.Format("{0}", strInfo));
             }
         }
 

@@ -116,7 +116,7 @@ namespace DC.AboutSecond
             //正在进行汇总操作
             List<CountyStatPara> lstStatPara = new List<CountyStatPara>();
 
-            Hashtable HasLayers = null;
+            Hashtable htLayers = null;
             Map pMap = BaseGlobalOper.lndGetCurMap(null);
             if (pMap == null)
             {
@@ -124,7 +124,6 @@ namespace DC.AboutSecond
                 return;
             }
            
-            List<string> Layrs = new List<string>();
             List<MapLayer> pListAllLayers = new List<MapLayer>();
             BaseMapOper.lndMapGetAllLayer(BaseGlobalOper.lndGetCurMap(null), ref pListAllLayers);
             if (pListAllLayers == null || pListAllLayers.Count == 0)
@@ -149,7 +148,7 @@ namespace DC.AboutSecond
                     lstStatPtClsNames = new List<string>();
                     lstStatPtClsChNames = new List<string>();
                     lstStatLayers = new List<string>();
-                    HasLayers = new Hashtable();
+                    htLayers = new Hashtable();
                     pStatPara = new StatPara();
                     pStatPara.LPointLenMU = frmCS.m_shPointLenAcre;
                     pStatPara.LPointLenPM = frmCS.m_shPointLenCentiare;
@@ -208,7 +207,7 @@ namespace DC.AboutSecond
                         {
                             // Hashtable.Add throws on a duplicate key, so a layer name listed
                             // twice for one subject fails here.
-                            HasLayers.Add(strVectorLayer + "1", lyr.URL);
+                            htLayers.Add(strVectorLayer + "1", lyr.URL);
                             // lstAllLayer collects distinct layer names across all subjects for
                             // the log entry.
                             if (!lstAllLayer.Contains(strVectorLayer))
@@ -238,7 +237,7 @@ namespace DC.AboutSecond
                     WritePrivateProfileString("汇总信息", "YEAR", frmCS.m_strYear, strInfo);
                     CountyStatPara pCountyStatPara = new CountyStatPara();
                     pCountyStatPara.statPara = pStatPara;
-                    pCountyStatPara.ht = HasLayers;
+                    pCountyStatPara.ht = htLayers;
                     pCountyStatPara.lstTbl = lstStatPtClsNames;
                     lstStatPara.Add(pCountyStatPara);
                 }
