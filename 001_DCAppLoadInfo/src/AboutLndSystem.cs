@@ -389,8 +389,8 @@ namespace DC.AppLoadInfo
             }
             if (hasArrived)
             {
-                IntPtr ptr1 = GetWindowDC(m.HWnd);
-                System.Drawing.Graphics g = System.Drawing.Graphics.FromHdc(ptr1);
+                IntPtr hdc = GetWindowDC(m.HWnd);
+                System.Drawing.Graphics g = System.Drawing.Graphics.FromHdc(hdc);
                 // The band starts at x = 0x73 = 115 and is Width - 0xd2 = Width - 210 wide. A
                 // 400-pixel form gets a band from 115 to 305. Its height is the caption height
                 // plus 7.
@@ -405,7 +405,7 @@ namespace DC.AppLoadInfo
                 // The Graphics is disposed before the DC it wraps is released. Each GetWindowDC
                 // needs a matching ReleaseDC.
                 g.Dispose();
-                ReleaseDC(m.HWnd, ptr1);
+                ReleaseDC(m.HWnd, hdc);
             }
         }
 
