@@ -3,7 +3,6 @@ using plug = MapGIS.PluginEngine;
 using MapGIS.PluginEngine;
 using System.Windows.Forms;
 using MapGIS.Controls;
-using alter = Lnd.BaseAlter;
 using MapGIS.WorkSpace.Plugin;
 
 namespace DC.SurveyAlter
@@ -63,7 +62,7 @@ namespace DC.SurveyAlter
                 return;
             }
 
-            System.Int32 m_intVersion =  (Lnd.SurveyAlter.GApp.g_driverobj as alter.AO_Driver).go("", true);
+            Lnd.SurveyAlter.GApp.g_driverobj.go("", true);
         }
         public void OnCreate(IApplication hook)
         {

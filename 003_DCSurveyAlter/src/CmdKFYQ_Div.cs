@@ -53,7 +53,7 @@ namespace DC.SurveyAlter
         {
             if (GApp.g_driverobj == null) return;
 
-            ((AO_Driver)GApp.g_driverobj).go("", true);
+            GApp.g_driverobj.go("", true);
         }
 
         public void OnCreate(IApplication hook)

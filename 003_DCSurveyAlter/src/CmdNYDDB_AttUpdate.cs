@@ -2,7 +2,6 @@ using plug = MapGIS.PluginEngine;
 using MapGIS.PluginEngine;
 using System.Windows.Forms;
 using MapGIS.Controls;
-using alter = Lnd.BaseAlter;
 using System.Drawing;
 using MapGIS.GISControl;
 using MapGIS.GeoObjects;
@@ -64,7 +63,7 @@ namespace DC.SurveyAlter
                 return;
             }
 
-            (Lnd.SurveyAlter.GApp.g_driverobj as alter.AO_Driver).go("", true);
+            Lnd.SurveyAlter.GApp.g_driverobj.go("", true);
         }
         public void OnCreate(IApplication hook)
         {
@@ -124,7 +123,7 @@ namespace DC.SurveyAlter
                 return;
             }
 
-            (Lnd.SurveyAlter.GApp.g_driverobj as alter.AO_Driver).go("", true);
+            Lnd.SurveyAlter.GApp.g_driverobj.go("", true);
         }
 
         public void OnCreate(IApplication hook)
@@ -185,7 +184,7 @@ namespace DC.SurveyAlter
                 return;
             }
 
-            (Lnd.SurveyAlter.GApp.g_driverobj as alter.AO_Driver).go("", true);
+            Lnd.SurveyAlter.GApp.g_driverobj.go("", true);
         }
         public void OnCreate(IApplication hook)
         {
@@ -245,7 +244,7 @@ namespace DC.SurveyAlter
                 return;
             }
 
-            (Lnd.SurveyAlter.GApp.g_driverobj as alter.AO_Driver).go("", true);
+            Lnd.SurveyAlter.GApp.g_driverobj.go("", true);
         }
         public void OnCreate(IApplication hook)
         {
@@ -305,7 +304,7 @@ namespace DC.SurveyAlter
                 return;
             }
 
-            (Lnd.SurveyAlter.GApp.g_driverobj as alter.AO_Driver).go("", true);
+            Lnd.SurveyAlter.GApp.g_driverobj.go("", true);
         }
         public void OnCreate(IApplication hook)
         {
@@ -365,7 +364,7 @@ namespace DC.SurveyAlter
                 return;
             }
 
-            (Lnd.SurveyAlter.GApp.g_driverobj as alter.AO_Driver).go("", true);
+            Lnd.SurveyAlter.GApp.g_driverobj.go("", true);
         }
         public void OnCreate(IApplication hook)
         {
@@ -425,7 +424,7 @@ namespace DC.SurveyAlter
                 return;
             }
 
-            (Lnd.SurveyAlter.GApp.g_driverobj as alter.AO_Driver).go("", true);
+            Lnd.SurveyAlter.GApp.g_driverobj.go("", true);
         }
         public void OnCreate(IApplication hook)
         {
@@ -485,7 +484,7 @@ namespace DC.SurveyAlter
                 return;
             }
 
-            (Lnd.SurveyAlter.GApp.g_driverobj as alter.AO_Driver).go("", true);
+            Lnd.SurveyAlter.GApp.g_driverobj.go("", true);
         }
         public void OnCreate(IApplication hook)
         {
@@ -546,7 +545,7 @@ namespace DC.SurveyAlter
                 return;
             }
 
-            (Lnd.SurveyAlter.GApp.g_driverobj as alter.AO_Driver).go("", true);
+            Lnd.SurveyAlter.GApp.g_driverobj.go("", true);
         }
         public void OnCreate(IApplication hook)
         {
@@ -607,7 +606,7 @@ namespace DC.SurveyAlter
                 return;
             }
 
-            (Lnd.SurveyAlter.GApp.g_driverobj as alter.AO_Driver).go("", true);
+            Lnd.SurveyAlter.GApp.g_driverobj.go("", true);
         }
         public void OnCreate(IApplication hook)
         {
@@ -668,7 +667,7 @@ namespace DC.SurveyAlter
                 return;
             }
 
-            (Lnd.SurveyAlter.GApp.g_driverobj as alter.AO_Driver).go("", true);
+            Lnd.SurveyAlter.GApp.g_driverobj.go("", true);
         }
         public void OnCreate(IApplication hook)
         {
@@ -729,7 +728,7 @@ namespace DC.SurveyAlter
                 return;
             }
 
-            (Lnd.SurveyAlter.GApp.g_driverobj as alter.AO_Driver).go("", true);
+            Lnd.SurveyAlter.GApp.g_driverobj.go("", true);
         }
         public void OnCreate(IApplication hook)
         {
@@ -790,7 +789,7 @@ namespace DC.SurveyAlter
                 return;
             }
 
-            (Lnd.SurveyAlter.GApp.g_driverobj as alter.AO_Driver).go("", true);
+            Lnd.SurveyAlter.GApp.g_driverobj.go("", true);
         }
         public void OnCreate(IApplication hook)
         {
@@ -851,7 +850,7 @@ namespace DC.SurveyAlter
                 return;
             }
 
-            (Lnd.SurveyAlter.GApp.g_driverobj as alter.AO_Driver).go("", true);
+            Lnd.SurveyAlter.GApp.g_driverobj.go("", true);
         }
         public void OnCreate(IApplication hook)
         {

@@ -2,7 +2,6 @@ using plug = MapGIS.PluginEngine;
 using MapGIS.PluginEngine;
 using System.Windows.Forms;
 using MapGIS.Controls;
-using alter = Lnd.BaseAlter;
 
 using MapGIS.WorkSpace.Plugin;
 
@@ -62,7 +61,7 @@ namespace DC.SurveyAlter
                 return;
             }
 
-            (Lnd.SurveyAlter.GApp.g_driverobj as alter.AO_Driver).go("", true);
+            Lnd.SurveyAlter.GApp.g_driverobj.go("", true);
         }
         public void OnCreate(IApplication hook)
         {

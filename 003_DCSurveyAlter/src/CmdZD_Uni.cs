@@ -55,7 +55,7 @@ namespace DC.SurveyAlter
         {
             if (GApp.g_driverobj == null) return;
 
-            int rev = ((AO_Driver)GApp.g_driverobj).go("", true);
+            GApp.g_driverobj.go("", true);
         }
 
         public void OnCreate(IApplication hook)

@@ -70,7 +70,7 @@ namespace DC.SurveyAlter
             if (Lnd.SurveyAlter.GApp.g_driverobj == null)
                 return;
 
-            int retFlag = Lnd.SurveyAlter.GApp.g_driverobj.go("", true);
+            Lnd.SurveyAlter.GApp.g_driverobj.go("", true);
         }
        
         public void OnCreate(IApplication hook)
