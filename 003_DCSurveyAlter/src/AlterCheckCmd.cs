@@ -49,9 +49,9 @@ namespace DC.SurveyAlter
 					XtraMessageBox.Show("检查失败!");
 					return;
 				}
-				Form_OtherAltCheck OAS = new Form_OtherAltCheck();
-				OAS.Init(this.strLyrName, this.dataTblRes, this.dicLyrOids);
-				OAS.ShowDialog();
+				Form_OtherAltCheck checkForm = new Form_OtherAltCheck();
+				checkForm.Init(this.strLyrName, this.dataTblRes, this.dicLyrOids);
+				checkForm.ShowDialog();
 			}
 		}
 
@@ -89,8 +89,8 @@ namespace DC.SurveyAlter
 		private void threadCheck(object obj)
 		{
 			FormProgress.SetTipInfo(string.Format("正在执行变更检查,图层:{0}", this.strLyrName));
-			OtherAlterChecker p = new OtherAlterChecker();
-			this.resFlg = p.Check(this.strLyrName, out this.dataTblRes, out this.dicLyrOids, 1E-05);
+			OtherAlterChecker checker = new OtherAlterChecker();
+			this.resFlg = checker.Check(this.strLyrName, out this.dataTblRes, out this.dicLyrOids, 1E-05);
 		}
 	}
 }

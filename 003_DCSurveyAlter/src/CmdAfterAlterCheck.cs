@@ -94,11 +94,11 @@ namespace DC.SurveyAlter
         {
             if (hk != null && hk.PluginContainer != null) 
             {
-                IDockWindow tablevisible = null;
-                hk.PluginContainer.DockWindows.TryGetValue("DC.SurveyAlter.DockWndCheckResultAfterAlter", out tablevisible);
-                if (tablevisible != null)
+                IDockWindow dockWnd = null;
+                hk.PluginContainer.DockWindows.TryGetValue("DC.SurveyAlter.DockWndCheckResultAfterAlter", out dockWnd);
+                if (dockWnd != null)
                 {
-                    this.hk.PluginContainer.PluginVisible(tablevisible, false);
+                    this.hk.PluginContainer.PluginVisible(dockWnd, false);
                 }
             }
         }

@@ -63,8 +63,8 @@ namespace DC.SurveyAlter
         public void OnClick()
         {
 
-            MapGIS.GeoMap.MapLayer xzqLayer = BaseGlobalOper.lndMapCurGetLayer("地类图斑");
-            if (xzqLayer == null)
+            MapGIS.GeoMap.MapLayer dltbLayer = BaseGlobalOper.lndMapCurGetLayer("地类图斑");
+            if (dltbLayer == null)
             {
                 return;
             }
@@ -103,8 +103,7 @@ namespace DC.SurveyAlter
                 XtraMessageBox.Show("请选择行政区代码!");
                 return;
             }
-            bool b = AlterModeCfg.Save(xBMs);
-            if (!b)
+            if (!AlterModeCfg.Save(xBMs))
             {
                 XtraMessageBox.Show("保存失败");
 

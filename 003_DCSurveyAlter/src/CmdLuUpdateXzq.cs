@@ -63,10 +63,10 @@ namespace DC.SurveyAlter
             if (Lnd.SurveyAlter.GApp.g_driverobj == null)
                 return;
 
-            string strCOption = Caption;
-            string strSOption = "        此功能用于在进行划归操作之后,根据d座落单位代码】发生变化的【地类图斑】,合并生成【行政区】,并填写【调查面积】为包含的【地类图斑】的【图斑面积】之和。";
+            string titleStr = Caption;
+            string contentStr = "        此功能用于在进行划归操作之后,根据d座落单位代码】发生变化的【地类图斑】,合并生成【行政区】,并填写【调查面积】为包含的【地类图斑】的【图斑面积】之和。";
             
-            using (FrmFunIntroduce frmFunIntroduce = new FrmFunIntroduce(strCOption, strSOption))
+            using (FrmFunIntroduce frmFunIntroduce = new FrmFunIntroduce(titleStr, contentStr))
             {
                 if (frmFunIntroduce.ShowDialog() != DialogResult.OK)
                 {
@@ -74,7 +74,7 @@ namespace DC.SurveyAlter
                 }
             }
             
-            int retFlag = Lnd.SurveyAlter.GApp.g_driverobj.go("", true);
+            Lnd.SurveyAlter.GApp.g_driverobj.go("", true);
         }
 
         public void OnCreate(IApplication hook)

@@ -108,7 +108,7 @@ namespace DC.SurveyAlter
                 string strFieldName = "行政区代码";
                 string strRadomValue = "";
                 string strCode = "";
-                bool bRadom = BaseClsOper.GetRadomRcd(sfcls, strFieldName, ref  strRadomValue);
+                BaseClsOper.GetRadomRcd(sfcls, strFieldName, ref  strRadomValue);
                 if (!string.IsNullOrEmpty(strRadomValue))
                 {
                     if (!(strRadomValue.Length < 2))
@@ -209,8 +209,8 @@ namespace DC.SurveyAlter
             string strConfigPath = null;
             strConfigPath = BaseOperate.GetMainConfigPath() + "\\Alter\\AlterOper.xml";
 
-            EnumAlterMode iVal = AlterModeCfg.GetAlterMode();
-            if (iVal == EnumAlterMode.VillTown)
+            EnumAlterMode alterMode = AlterModeCfg.GetAlterMode();
+            if (alterMode == EnumAlterMode.VillTown)
             {
 
                 GApp.g_driverobj = new Lnd.SurveyAlter.MG_AO_Driver_VillTown(strConfigPath);
@@ -282,7 +282,7 @@ namespace DC.SurveyAlter
                 string strFieldName = "行政区代码";
                 string strRadomValue = "";
                 string strCode = "";
-                bool bRadom = BaseClsOper.GetRadomRcd(sfcls, strFieldName, ref  strRadomValue);
+                BaseClsOper.GetRadomRcd(sfcls, strFieldName, ref  strRadomValue);
                 if (!string.IsNullOrEmpty(strRadomValue))
                 {
                     if (!(strRadomValue.Length <2))

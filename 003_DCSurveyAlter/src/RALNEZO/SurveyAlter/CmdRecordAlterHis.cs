@@ -193,24 +193,24 @@ namespace RALNEZO.SurveyAlter
                         {
                             continue;
                         }
-                        object oFromStateId = sfAtt.get_FldVal(iToStateIdIdx);
-                        if (oFromStateId == null)
+                        object oToStateId = sfAtt.get_FldVal(iToStateIdIdx);
+                        if (oToStateId == null)
                         {
                             continue;
                         }
                         // Values that do not parse leave 0, which is skipped below together with
                         // the 100000000 marker.
-                        long fromStateId = 0;
-                        long.TryParse(oFromStateId.ToString(), out fromStateId);
-                        if(fromStateId==0||fromStateId==100000000)
+                        long toStateId = 0;
+                        long.TryParse(oToStateId.ToString(), out toStateId);
+                        if(toStateId==0||toStateId==100000000)
                         {
                             continue;
                         }
                         // Keeps each state id once, in first-seen order. Two features sharing a
                         // state give one entry.
-                        if (!listToOids.Contains(fromStateId))
+                        if (!listToOids.Contains(toStateId))
                         {
-                            listToOids.Add(fromStateId);
+                            listToOids.Add(toStateId);
                         }
                     }
                 }
@@ -292,22 +292,22 @@ namespace RALNEZO.SurveyAlter
                                             selSfRs.MoveNext();
                                             continue;
                                         }
-                                        object oFromStateId = rcd.get_FldVal("TO_STATEID");
-                                        if (oFromStateId == null)
+                                        object oToStateId = rcd.get_FldVal("TO_STATEID");
+                                        if (oToStateId == null)
                                         {
                                             selSfRs.MoveNext();
                                             continue;
                                         }
-                                        long fromStateId = 0;
-                                        long.TryParse(oFromStateId.ToString(), out fromStateId);
-                                        if (fromStateId == 0 || fromStateId == 100000000)
+                                        long toStateId = 0;
+                                        long.TryParse(oToStateId.ToString(), out toStateId);
+                                        if (toStateId == 0 || toStateId == 100000000)
                                         {
                                             selSfRs.MoveNext();
                                             continue;
                                         }
-                                        if (!toOidlst.Contains(fromStateId))
+                                        if (!toOidlst.Contains(toStateId))
                                         {
-                                            toOidlst.Add(fromStateId);
+                                            toOidlst.Add(toStateId);
                                         }
                                         selSfRs.MoveNext();
                                     }
@@ -368,10 +368,10 @@ namespace RALNEZO.SurveyAlter
                 selSfRs.MoveFirst();
                 while (!selSfRs.IsEOF)
                 {
-                    IGeometry geototo = selSfRs.Geometry;
-                    if (geototo != null)
+                    IGeometry geom = selSfRs.Geometry;
+                    if (geom != null)
                     {
-                        geomLst.Add(geototo);
+                        geomLst.Add(geom);
                     }
                     selSfRs.MoveNext();
                 }
@@ -525,10 +525,10 @@ namespace RALNEZO.SurveyAlter
             // The licence check runs when the plugin loads, before any command is clicked.
             AlterCommonOper.LndSurveyAlterSysIsLicense();
  
-            IApplication httpCurApp = BaseGlobalOper.lndGetCurApplication();
-            if (httpCurApp != null)
+            IApplication curApp = BaseGlobalOper.lndGetCurApplication();
+            if (curApp != null)
             {
-                httpCurApp.PluginContainer.CommandClickedEvent += new CommandClickedHandler(PluginContainer_CommandClickedEvent);
+                curApp.PluginContainer.CommandClickedEvent += new CommandClickedHandler(PluginContainer_CommandClickedEvent);
             }
         }
 
